@@ -1,0 +1,51 @@
+// Scene data of 01.Intro, 02.Menu, 03.Loading and the movie scenes (00.Prologue, 13.Epilogue).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void Intro(Build b)
+    {
+        GameObject intro = b.Obj("Intro");
+        intro.AddComponent<IntroController>();
+        b.Clip(intro, "enable", 3f, "CallbackShowLoading");
+    }
+
+    static void Menu(Build b)
+    {
+        b.Sounds();
+        GameObject menu = b.Obj("Menu");
+        menu.AddComponent<MenuController>();
+        b.Clip(menu, "enable", 1f, "CallbackSoundPop");
+        ReviewController review = b.Window<ReviewController>("ReviewWindow");
+        review.gameObject.SetActive(true);
+    }
+
+    static void Loading(Build b)
+    {
+        b.Obj("Loading").AddComponent<LoadingController>();
+    }
+
+    static void Movie(Build b)
+    {
+        b.Sounds();
+        b.lengths["GO_Illur"] = 5;
+        MoiveController movie = b.Obj("Movie").AddComponent<MoiveController>();
+        b.Clip(movie.gameObject, "enable", 2f, "CallbackTitle");
+        b.Wire();
+        foreach (GameObject illur in movie.GO_Illur) illur.SetActive(false);
+        movie.GO_SettingButton.SetActive(false);
+        movie.GO_SettingWindow = Settings(b).gameObject;
+    }
+
+    // The settings window of the game and movie scenes, with its share button.
+    static SettingController Settings(Build b)
+    {
+        SettingController settings = b.Window<SettingController>("SettingWindow");
+        settings.NS_Share = b.Obj("Btn_Share", settings.gameObject).AddComponent<NativeShare>();
+        b.Wire();
+        settings.S_MusicVolume.onValueChanged = settings.Slider_MusicVolume;
+        settings.S_SoundVolume.onValueChanged = settings.Slider_SoundVolume;
+        return settings;
+    }
+}
