@@ -66,7 +66,13 @@ public static partial class Scenes
             // Effects that animate the change of form, then hide.
             changeAttack[i] = b.Obj("ChangeAttack_" + momoNames[i], momo[i]);
             b.Clip(changeAttack[i], "enable", 0.5f, () => { image[k].SetActive(false); attack[k].transform.localPosition = Vector3.zero; attack[k].transform.eulerAngles = Vector3.zero; attack[k].SetActive(true); changeAttack[k].SetActive(false); });
+            changeAttack[i].SetActive(false);
             changeMomo[i] = b.Obj("ChangeMomo_" + momoNames[i], momo[i]);
+            changeMomo[i].SetActive(false);
+            GameObject effect = b.Obj("AttackEffect_" + momoNames[i], attack[i]);
+            effect.SetActive(false);
+            gc.GO_AttackEffect = gc.GO_AttackEffect ?? new GameObject[8];
+            gc.GO_AttackEffect[i] = effect;
             b.Clip(changeMomo[i], "enable", 0.5f, () => { attack[k].SetActive(false); image[k].SetActive(true); changeMomo[k].SetActive(false); });
             Character c = momo[i].AddComponent<Character>();
             c.GO_Momo = image[i];
@@ -192,6 +198,7 @@ public static partial class Scenes
         b.shared["GO_InAppWindow"] = b.Window<InAppController>("InAppWindow").gameObject;
         b.shared["GO_RStoreWindow"] = b.Window<RStoreController>("RStoreWindow").gameObject;
         b.shared["GO_SettingWindow"] = Settings(b).gameObject;
+        b.shared["GO_TipWindow"] = b.Window<TipController>("TipWindow").gameObject;
         b.Wire();
         // The bye and adult windows sit in the status window's panel.
         adult.GO_ByePanel = bye.GO_Panel;

@@ -32,10 +32,10 @@ public static partial class Scenes
         b.lengths["GO_Illur"] = 5;
         MoiveController movie = b.Obj("Movie").AddComponent<MoiveController>();
         b.Clip(movie.gameObject, "enable", 2f, "CallbackTitle");
+        b.shared["GO_SettingWindow"] = Settings(b).gameObject;
         b.Wire();
         foreach (GameObject illur in movie.GO_Illur) illur.SetActive(false);
         movie.GO_SettingButton.SetActive(false);
-        movie.GO_SettingWindow = Settings(b).gameObject;
     }
 
     // The settings window of the game and movie scenes, with its share button.
@@ -43,7 +43,8 @@ public static partial class Scenes
     {
         SettingController settings = b.Window<SettingController>("SettingWindow");
         settings.NS_Share = b.Obj("Btn_Share", settings.gameObject).AddComponent<NativeShare>();
-        b.Wire();
+        settings.S_MusicVolume = b.Obj("S_MusicVolume", settings.gameObject).AddComponent<Slider>();
+        settings.S_SoundVolume = b.Obj("S_SoundVolume", settings.gameObject).AddComponent<Slider>();
         settings.S_MusicVolume.onValueChanged = settings.Slider_MusicVolume;
         settings.S_SoundVolume.onValueChanged = settings.Slider_SoundVolume;
         return settings;
