@@ -103,7 +103,7 @@ public class Character : MonoBehaviour
 		iHungry = S_Singleton.GetCharHungry(iCharacter);
 		iChak = S_Singleton.GetCharChak(iCharacter);
 		bDisappeared = S_Singleton.GetCharDisappeared(iCharacter);
-		if(iChak > 30)
+		if(iChak >= 30)
 		{
 			bAdult = true;
 		}

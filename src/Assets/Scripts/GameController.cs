@@ -1373,9 +1373,9 @@ public class GameController : MonoBehaviour {
                     if (S_Singleton.GetProperty(i)){
                         iBuildingMoney += 1000 * (i + 1);
                     }
-                    if ((int)S_Singleton.GetBgGrade(6) == 3){
-                        iBuildingMoney += 5000;
-                    }
+                }
+                if ((int)S_Singleton.GetBgGrade(6) == 3){
+                    iBuildingMoney += 5000;
                 }
                 if (iBuildingMoney > 0){
                     if (!bQuest || !bEnemy){
@@ -1422,6 +1422,7 @@ public class GameController : MonoBehaviour {
                     V_RStorePosition.y = 420f;
                     GO_RStore.SetActive(true);
                     GO_RStore.transform.DOLocalMove(V_RStorePosition, 2f).SetEase(Ease.OutBack).OnComplete(CallbackRstore).SetAutoKill(true);
+                    break;
                 }
             }
         }
@@ -2985,6 +2986,7 @@ public class GameController : MonoBehaviour {
 
     //stolen money
     public void StealMoney(){
+        iMoney = S_Singleton.GetMoney();
         if (iEnemyType == 1){
             iStolenMoney = (int)(iMoney * 0.1f);
         } else if (iEnemyType == 3){

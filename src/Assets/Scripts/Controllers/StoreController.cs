@@ -249,12 +249,12 @@ public class StoreController : MonoBehaviour
         Txt_Food13.text = string.Format("{0:#,###}", iPriceFood3);
 
         Txt_Food21.text = string.Format("{0:#,###}", iPriceFood1 + 100);
-        Txt_Food22.text = string.Format("{0:#,###}", iPriceFood2 + 1000);
-        Txt_Food23.text = string.Format("{0:#,###}", iPriceFood3 + 5000);
+        Txt_Food22.text = string.Format("{0:#,###}", iPriceFood2 + 300);
+        Txt_Food23.text = string.Format("{0:#,###}", iPriceFood3 + 1000);
 
         Txt_Food31.text = string.Format("{0:#,###}", iPriceFood1 + 200);
-        Txt_Food32.text = string.Format("{0:#,###}", iPriceFood2 + 2000);
-        Txt_Food33.text = string.Format("{0:#,###}", iPriceFood3 + 10000);
+        Txt_Food32.text = string.Format("{0:#,###}", iPriceFood2 + 500);
+        Txt_Food33.text = string.Format("{0:#,###}", iPriceFood3 + 2000);
 
         iMedkit = iLevel * 2000;
         Txt_Medkit.text = string.Format("{0:#,###}", iMedkit);
