@@ -13,14 +13,12 @@ public static partial class Scenes
     static void Game(Build b, int stage)
     {
         SoundsController sounds = b.Sounds();
-        foreach (string f in new[] { "GO_Momo_Exp", "Txt_Momo_Exp", "GO_StunEffect", "GO_Teleffect", "GO_AttackEffect", "GO_Img_Momo", "GO_Lock2", "Txt_Name", "GO_BackgroundOff", "GO_BackgroundLock", "GO_Upgrade", "GO_UpgradeEffect", "Txt_Grade", "Txt_Price", "GO_Max" })
+        foreach (string f in new[] { "GO_Momo_Exp", "Txt_Momo_Exp", "GO_StunEffect", "GO_Teleffect", "GO_AttackEffect", "GO_Img_Momo", "GO_Lock2", "Txt_Name" })
             b.lengths[f] = 8;
-        foreach (string f in new[] { "Btn_Property", "GO_PropertyOff", "GO_PropertyLock" }) b.lengths[f] = 9;
         b.lengths["Btn_VC"] = b.lengths["GO_Lock"] = 12;
         b.lengths["GO_MomoIllur"] = 24;
         b.lengths["GO_Grade"] = b.lengths["GO_Beam"] = 3;
         b.lengths["GO_EnemyItemIcon"] = 5;
-        b.lengths["StoreController.GO_UpgradeEffect"] = 2;
         foreach (string f in new[] { "Txt_InAppTitle", "Txt_InAppExplation", "Txt_InAppCash" }) b.lengths[f] = 2;
 
         // The touch panel under everything: pointer down / up call GameController.OnTouching.
@@ -31,6 +29,17 @@ public static partial class Scenes
         panel.pointerDown = () => gc.OnTouching(true);
         panel.pointerUp = () => gc.OnTouching(false);
         gc.Img_Background = touch.AddComponent<Image>();
+        // The top bar: the level with its exp bar (0 - 100), and the money, the one text the store and build window update too.
+        gc.GO_Level = b.Obj("GO_Level", game);
+        gc.Txt_Level = b.Obj("Txt_Level", gc.GO_Level).AddComponent<Text>();
+        gc.Sli_Exp = b.Obj("Sli_Exp", gc.GO_Level).AddComponent<Slider>();
+        gc.Sli_Exp.maxValue = 100;
+        gc.GO_Money = b.Obj("GO_Money", game);
+        b.shared["Txt_Money"] = b.Obj("Txt_Money", gc.GO_Money);
+        // The building income popup with its text.
+        gc.GO_BuildingMoney = b.Obj("GO_BuildingMoney", game);
+        gc.GO_BuildingMoney.AddComponent<Image>();
+        gc.Txt_BuildingMoney = b.Obj("Txt_BuildingMoney", gc.GO_BuildingMoney).AddComponent<Text>();
 
         // The momos: Character on GO_Momo[i], its image (Animator, collider), attack form, slime and effects.
         GameObject field = b.Obj("Panel_Momo");
@@ -75,6 +84,7 @@ public static partial class Scenes
             gc.GO_AttackEffect[i] = effect;
             b.Clip(changeMomo[i], "enable", 0.5f, () => { attack[k].SetActive(false); image[k].SetActive(true); changeMomo[k].SetActive(false); });
             Character c = momo[i].AddComponent<Character>();
+            image[i].GetComponent<MomoBaseAni>().C_Info = c;
             c.GO_Momo = image[i];
             c.GO_TransAdult = b.Obj("TransAdult_" + momoNames[i], momo[i]);
             b.Clip(c.GO_TransAdult, "enable", 1f, () => { slime[k].SetActive(false); slimeShadow[k].SetActive(false); image[k].SetActive(true); shadow[k].SetActive(true); momo[k].GetComponent<Character>().PlayIdle(); momo[k].GetComponent<Character>().GO_TransAdult.SetActive(false); });
@@ -135,6 +145,9 @@ public static partial class Scenes
         b.shared["GO_QEnemy"] = qenemy;
         b.shared["GO_QuestEnemy"] = qenemy;
         b.shared["QEnemies"] = qenemy;
+        // A won battle's "XP +n" rises where the enemy fell: the text sits in GO_Enemy_Exp.
+        gc.GO_Enemy_Exp = b.Obj("GO_Enemy_Exp", field);
+        gc.Txt_Enemy_Exp = b.Obj("Txt_Enemy_Exp", gc.GO_Enemy_Exp).AddComponent<Text>();
 
         // Battle effects: each carries BattleEffect; their clips end in its Hide* / Post* events.
         GameObject hit = Effect(b, field, "GO_HitEffect", "HideHit");
@@ -151,8 +164,12 @@ public static partial class Scenes
         // Game effects: GameEffect on each, its clip ends in the effect's *Hide event.
         b.shared["GO_LevelUp"] = b.shared["GO_LevelUpEffect"] = GameEffect(b, "LevelUpEffect", "LevelUpHide");
         b.shared["GO_EMP"] = GameEffect(b, "EMP", "EMPHide");
-        b.shared["GO_MomoBoxStar1"] = GameEffect(b, "MomoBoxStar1", "MomoBoxStar1Hide");
-        b.shared["GO_MomoBoxStar2"] = GameEffect(b, "MomoBoxStar2", "MomoBoxStar2Hide");
+        // The gold box (background grade 2+): its image, the gold bar that rises from it, its two stars (GO_BoxEffect1/2).
+        gc.GO_MomoBox = b.Obj("GO_MomoBox", game, 400, 300);
+        gc.Img_MomoBox = gc.GO_MomoBox.AddComponent<Image>();
+        foreach (string f in new[] { "GO_GoldbarEffect", "GO_Goldbar1", "GO_Goldbar2" }) b.shared[f] = b.Obj(f, gc.GO_MomoBox).AddComponent<Image>().gameObject;
+        b.shared["GO_MomoBoxStar1"] = b.shared["GO_BoxEffect1"] = GameEffect(b, "MomoBoxStar1", "MomoBoxStar1Hide", gc.GO_MomoBox);
+        b.shared["GO_MomoBoxStar2"] = b.shared["GO_BoxEffect2"] = GameEffect(b, "MomoBoxStar2", "MomoBoxStar2Hide", gc.GO_MomoBox);
         b.shared["GameEffect.GO_Upgrade"] = GameEffect(b, "UpgradeEffect", "UpgradeHide");
 
         // The quest panel: its clip ends in GameController.CallbackQuestStart.
@@ -176,6 +193,7 @@ public static partial class Scenes
             t.beginDrag = () => drag.OnDragBegin(null);
             t.drag = () => drag.OnDrag(null);
             b.shared["GO_Item" + n] = item;
+            b.shared["Txt_ItemNum" + n] = b.Obj("Txt_ItemNum" + n, item);
         }
 
         // The windows: each controller on its window object, inactive until opened.
@@ -185,28 +203,109 @@ public static partial class Scenes
         BuildController build = b.Window<BuildController>("BuildWindow");
         BuyController buy = b.Window<BuyController>("BuyWindow");
         b.shared["GO_StausWindow"] = status.gameObject;
+        // The status window's sick / hungry marks, each with its word, hidden until the momo is so.
+        foreach (string mark in new[] { "Sick", "Hungry" })
+        {
+            GameObject go = b.Obj("GO_" + mark, status.gameObject);
+            go.SetActive(false);
+            b.shared["StatusController.GO_" + mark] = go;
+            b.shared["StatusController.Txt_" + mark] = b.Obj("Txt_" + mark, go);
+        }
         b.shared["GO_WindowBye"] = bye.gameObject;
+        // The adult window hides the bye and status windows' panels (its GO_ByePanel, GO_StorePanel).
+        b.shared["ByeController.GO_Panel"] = b.shared["AdultController.GO_ByePanel"] = b.Obj("GO_Panel", bye.gameObject);
+        b.shared["StatusController.GO_Panel"] = b.shared["AdultController.GO_StorePanel"] = b.Obj("GO_Panel", status.gameObject);
         b.shared["GO_AdultWindow"] = adult.gameObject;
         b.shared["GO_WindowStatus"] = status.gameObject;
         b.shared["GO_WindowBuy"] = buy.gameObject;
         b.shared["GO_BuildWindow"] = build.gameObject;
-        b.shared["GO_StoreWindow"] = b.Window<StoreController>("StoreWindow").gameObject;
+        // The build window's tabs: the nine buildings on GO_Property (hidden until its tab), the eight backgrounds on GO_Background.
+        GameObject property = b.Obj("GO_Property", build.gameObject), backgrounds = b.Obj("GO_Background", build.gameObject);
+        b.shared["BuildController.GO_Property"] = property;
+        b.shared["BuildController.GO_Background"] = backgrounds;
+        foreach (string f in new[] { "Btn_Property", "GO_PropertyOff", "GO_PropertyLock" })
+            b.shared["BuildController." + f] = Enumerable.Range(1, 9).Select(n => b.Obj(f + n, property)).ToArray();
+        for (int n = 1; n <= 9; n++) b.shared["BuildController.Txt_Build" + n] = b.Obj("Txt_Build" + n, property);
+        foreach (string f in new[] { "GO_BackgroundOff", "GO_BackgroundLock", "Txt_Name", "Txt_Grade", "GO_Upgrade", "GO_Max" })
+            b.shared["BuildController." + f] = Enumerable.Range(1, 8).Select(n => b.Obj(f + n, backgrounds)).ToArray();
+        b.shared["BuildController.Txt_Price"] = ((GameObject[])b.shared["BuildController.GO_Upgrade"]).Select(u => b.Obj("Txt_Price", u)).ToArray();
+        b.shared["BuildController.GO_UpgradeEffect"] = Enumerable.Range(1, 8).Select(n => UpgradeEffect(b, backgrounds, "GO_UpgradeEffect" + n)).ToArray();
+        // The store's tabs: the foods on GO_Food; the medkit, charm and shoes on GO_Item (hidden until its tab).
+        StoreController store = b.Window<StoreController>("StoreWindow");
+        b.shared["GO_StoreWindow"] = store.gameObject;
+        GameObject foods = b.Obj("GO_Food", store.gameObject), items = b.Obj("GO_Item", store.gameObject);
+        b.shared["StoreController.GO_Food"] = foods;
+        b.shared["StoreController.GO_Item"] = items;
+        foreach (string n in new[] { "11", "12", "13", "21", "22", "23", "31", "32", "33" })
+        {
+            // A food and its price; the dearer ones locked until the level allows.
+            GameObject food = b.Obj("Food" + n, foods);
+            b.shared["StoreController.Txt_Food" + n] = b.Obj("Txt_Food" + n, food);
+            if (n[1] != '1') foreach (string f in new[] { "Btn_Food", "FoodOff", "FoodLock", "FoodGold" }) b.shared["StoreController." + f + n] = b.Obj(f + n, food);
+        }
+        foreach (string k in new[] { "Medkit", "Charm", "Shoes" })
+        {
+            // Its title and explanation; the charm's and shoes' grade and picture, their price hidden while locked.
+            GameObject tab = b.Obj("GO_" + k, items), price = tab;
+            b.shared["StoreController.GO_" + k] = tab;
+            foreach (string f in new[] { "Title", "Explain" }) b.shared["StoreController.Txt_" + k + f] = b.Obj("Txt_" + k + f, tab);
+            if (k != "Medkit")
+            {
+                b.shared["StoreController.Img_" + k] = b.Obj("Img_" + k, tab);
+                b.shared["StoreController.Txt_" + k + "Grade"] = b.Obj("Txt_" + k + "Grade", tab);
+                b.shared["StoreController.GO_" + k + "Price"] = price = b.Obj("GO_" + k + "Price", tab);
+            }
+            b.shared["StoreController.Txt_" + k] = b.Obj("Txt_" + k, price);
+        }
+        b.shared["StoreController.GO_UpgradeEffect"] = new[] { UpgradeEffect(b, items, "GO_UpgradeEffect1"), UpgradeEffect(b, items, "GO_UpgradeEffect2") };
         b.shared["GO_VCWindow"] = b.Window<VCController>("VCWindow").gameObject;
-        b.shared["GO_AlbumWindow"] = b.Window<AlbumController>("AlbumWindow").gameObject;
-        b.shared["GO_InfoWindow"] = b.Window<InfoController>("InfoWindow").gameObject;
+        AlbumController album = b.Window<AlbumController>("AlbumWindow");
+        b.shared["GO_AlbumWindow"] = album.gameObject;
+        // The album's pages, one a momo, its name on it.
+        foreach (string n in momoNames)
+        {
+            GameObject page = b.Obj("GO_" + n, album.gameObject);
+            b.shared["AlbumController.GO_" + n] = page;
+            b.shared["AlbumController.Txt_" + n] = b.Obj("Txt_" + n, page);
+        }
+        GameObject info = b.Window<InfoController>("InfoWindow").gameObject;
+        b.shared["GO_InfoWindow"] = info;
+        // Its two faces: a message (GO_Info) and the next chapter's conditions (GO_Next), each with a text and a check.
+        GameObject message = b.Obj("GO_Info", info), next = b.Obj("GO_Next", info);
+        b.shared["InfoController.GO_Info"] = message;
+        b.shared["InfoController.Txt_Info"] = b.Obj("Txt_Info", message);
+        b.shared["InfoController.GO_Next"] = next;
+        for (int n = 1; n <= 4; n++)
+        {
+            GameObject row = n == 1 ? next : b.Obj("GO_Condition" + n, next);
+            b.shared["InfoController.GO_Condition" + n] = row;
+            b.shared["InfoController.Txt_Condition" + n] = b.Obj("Txt_Condition" + n, row);
+            b.shared["InfoController.GO_C" + n] = b.Obj("GO_C" + n, row);
+        }
+        foreach (string f in new[] { "Txt_Next", "GO_BtnNext", "GO_BtnCancel", "GO_BtnClose" }) b.shared["InfoController." + f] = b.Obj(f, next);
         b.shared["GO_TravelWindow"] = b.Window<TravelController>("TravelWindow").gameObject;
         b.shared["GO_InAppWindow"] = b.Window<InAppController>("InAppWindow").gameObject;
         b.shared["GO_RStoreWindow"] = b.Window<RStoreController>("RStoreWindow").gameObject;
         b.shared["GO_SettingWindow"] = Settings(b).gameObject;
         b.shared["GO_TipWindow"] = b.Window<TipController>("TipWindow").gameObject;
+        // The fade over everything that the next chapter and the travel darken before a scene loads: one object.
+        GameObject fade = b.Obj("GO_LoadPanel", null, 0, 0, 1080, 1920);
+        fade.AddComponent<Image>();
+        b.shared["GO_LoadPanel"] = fade;
         b.Wire();
-        // The bye and adult windows sit in the status window's panel.
-        adult.GO_ByePanel = bye.GO_Panel;
-        adult.GO_StorePanel = status.GO_Panel;
+        // The status window: its gauges run to 100; the momo pictures wait hidden.
+        status.Sli_Chak.maxValue = status.Sli_Hungry.maxValue = 100;
+        foreach (GameObject img in status.GO_Img_Momo) img.SetActive(false);
+        // InfoController is called while its window is closed (messages, level up, next chapter): the window is
+        // active at load, so it wakes, and GameController.Start hides it.
+        info.SetActive(true);
+        property.SetActive(false);
+        items.SetActive(false);
         gc.Sli_MoneyGauge.maxValue = 420;
         gc.Sli_Quest.maxValue = 10;
-        gc.Sli_Exp.maxValue = 1;
         for (int i = 0; i < 8; i++) gc.GO_Momo_Exp[i].SetActive(false);
+        // A UFO's beams shine only while it captures.
+        foreach (GameObject e in enemy) foreach (GameObject beam in e.GetComponent<Enemy>().GO_Beam) beam.SetActive(false);
     }
 
     static GameObject Effect(Build b, GameObject parent, string name, params string[] events)
@@ -219,9 +318,21 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject GameEffect(Build b, string name, string hide)
+    // An upgrade's effect in a window that pauses the game: shown when bought, its GameEffect hides it when the
+    // clip (on unscaled time) ends (UpgradeHide).
+    static GameObject UpgradeEffect(Build b, GameObject parent, string name)
     {
-        GameObject go = b.Obj(name);
+        GameObject go = b.Obj(name, parent);
+        go.AddComponent<Image>();
+        go.AddComponent<GameEffect>().GO_Upgrade = go;
+        b.Clip(go, "enable", 1f, "UpgradeHide").updateMode = AnimatorUpdateMode.UnscaledTime;
+        go.SetActive(false);
+        return go;
+    }
+
+    static GameObject GameEffect(Build b, string name, string hide, GameObject parent = null)
+    {
+        GameObject go = b.Obj(name, parent);
         go.AddComponent<Image>();
         go.AddComponent<GameEffect>();
         b.Clip(go, "enable", 1f, hide);

@@ -32,17 +32,22 @@ public static partial class Scenes
         b.lengths["GO_Illur"] = 5;
         MoiveController movie = b.Obj("Movie").AddComponent<MoiveController>();
         b.Clip(movie.gameObject, "enable", 2f, "CallbackTitle");
+        // The title: its image on GO_Title, the typed text in it (hiding GO_Title hides both).
+        movie.GO_Title = b.Obj("GO_Title", movie.gameObject);
+        movie.Img_Title = movie.GO_Title.AddComponent<Image>();
+        movie.Txt_Title = b.Obj("Txt_Title", movie.GO_Title).AddComponent<Text>();
         b.shared["GO_SettingWindow"] = Settings(b).gameObject;
         b.Wire();
         foreach (GameObject illur in movie.GO_Illur) illur.SetActive(false);
         movie.GO_SettingButton.SetActive(false);
     }
 
-    // The settings window of the game and movie scenes, with its share button.
+    // The settings window of the game and movie scenes; its share button's NativeShare sits outside the window,
+    // which is hidden before the share starts (a coroutine needs an active object).
     static SettingController Settings(Build b)
     {
         SettingController settings = b.Window<SettingController>("SettingWindow");
-        settings.NS_Share = b.Obj("Btn_Share", settings.gameObject).AddComponent<NativeShare>();
+        settings.NS_Share = b.Obj("Share").AddComponent<NativeShare>();
         settings.S_MusicVolume = b.Obj("S_MusicVolume", settings.gameObject).AddComponent<Slider>();
         settings.S_SoundVolume = b.Obj("S_SoundVolume", settings.gameObject).AddComponent<Slider>();
         settings.S_MusicVolume.onValueChanged = settings.Slider_MusicVolume;

@@ -71,12 +71,15 @@ public class Player
             case "drag":
                 Vector3 from = Where(w[1]), to = Where(w[2]);
                 Press(from);
+                // The drag begins where the pointer passes the EventSystem's drag threshold (10 pixels).
+                Move(Vector3.MoveTowards(from, to, 10f));
                 for (int i = 1; i <= 10; i++) Move(from + (to - from) * (i / 10f));
                 Release();
                 break;
             case "key": Input.PressKey(KeyCode.Escape); Frames(1); break;
             case "slide": Named(w[1]).GetComponent<Slider>().value = Num(w[2]); Frames(1); break;
             case "screen": Screen(); break;
+            case "where": Vector3 at = Where(w[1]); output.AppendLine(w[1] + " " + at.x.ToString(CultureInfo.InvariantCulture) + " " + at.y.ToString(CultureInfo.InvariantCulture)); break;
             case "quit": UnityEngine.Application.Quit(); break;
             default: output.AppendLine("unknown command: " + w[0]); break;
         }
@@ -142,7 +145,7 @@ public class Player
         Frames(1);
     }
 
-    // What the screen would show: the scene, its active objects with their texts and slider values, the music.
+    // What the screen would show: the scene, its active objects with their texts, slider values and pictures, the music and sounds heard.
     void Screen()
     {
         output.AppendLine("scene " + SceneManager.GetActiveScene().name + (Time.timeScale == 0f ? " (paused)" : ""));
@@ -156,8 +159,17 @@ public class Player
         if (text != null && text.text != "") line += " \"" + text.text.Replace("\n", "\\n") + "\"";
         Slider slider = t.gameObject.GetComponent<Slider>();
         if (slider != null) line += " [" + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "]";
-        foreach (AudioSource a in t.gameObject.GetComponents<AudioSource>().Where(a => a.isPlaying && a.loop && a.clip != null))
-            line += " (playing " + a.clip.name + ")";
+        Image image = t.gameObject.GetComponent<Image>();
+        if (image != null && image.sprite != null) line += " <" + image.sprite.name + ">";
+        foreach (AudioSource a in t.gameObject.GetComponents<AudioSource>())
+        {
+            // The volume heard, when not full: the source's own times the listener's (unless it ignores it).
+            float v = a.volume * (a.ignoreListenerVolume ? 1f : AudioListener.volume);
+            string volume = v == 1f ? "" : " at volume " + v.ToString("0.##", CultureInfo.InvariantCulture);
+            if (a.isPlaying && a.loop && a.clip != null) line += " (playing " + a.clip.name + volume + ")";
+            foreach (var heard in a.Sounding().GroupBy(c => c.name))
+                line += " (sound " + heard.Key + (heard.Count() > 1 ? " x" + heard.Count() : "") + volume + ")";
+        }
         output.AppendLine(line);
         foreach (Transform c in t) Show(c, depth + 1);
     }

@@ -1,6 +1,6 @@
 // Stand-in for CodeStage Anti-Cheat Toolkit (outside code): only what the game's scripts call.
 // ObscuredInt / ObscuredFloat / ObscuredBool keep their value xor-ed with a key of their own, so it is not
-// plainly in memory, and otherwise behave as the plain value (default is 0 / 0f / false).
+// plainly in memory, and otherwise behave as the plain value (default is 0 / 0f / false; numbers format as theirs).
 // ObscuredPrefs stores plainly through PlayerPrefs under the same key (bools as int 0/1).
 using System;
 using UnityEngine;
@@ -12,7 +12,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         internal static int Next() { return System.Random.Shared.Next(1, int.MaxValue); }
     }
 
-    public struct ObscuredInt
+    public struct ObscuredInt : IFormattable
     {
         readonly int key, hidden;
 
@@ -32,9 +32,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
         public override int GetHashCode() { return Value.GetHashCode(); }
         public override string ToString() { return Value.ToString(); }
+        public string ToString(string format, IFormatProvider provider) { return Value.ToString(format, provider); }
     }
 
-    public struct ObscuredFloat
+    public struct ObscuredFloat : IFormattable
     {
         readonly int key, hidden;
 
@@ -52,6 +53,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
         public override int GetHashCode() { return Value.GetHashCode(); }
         public override string ToString() { return Value.ToString(); }
+        public string ToString(string format, IFormatProvider provider) { return Value.ToString(format, provider); }
     }
 
     public struct ObscuredBool

@@ -14,9 +14,14 @@ namespace UnityEngine
         public float length = 1f;
     }
 
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
     public class Animator : Behaviour
     {
         class Clip { public string when; public float length; public string method; public Action animate; public float left = -1f; }
+
+        // Normal: clips play on scaled time (stopped while Time.timeScale is 0); UnscaledTime: they play on regardless.
+        public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
 
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
@@ -58,7 +63,7 @@ namespace UnityEngine
             if (!isActiveAndEnabled) return;
             foreach (Clip c in clips.Where(c => c.left >= 0f).ToList())
             {
-                c.left -= Time.deltaTime;
+                c.left -= updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
                 if (c.left >= 0f) continue;
                 if (c.method != null) Engine.Send(gameObject, c.method);
                 if (c.animate != null) c.animate();
@@ -68,8 +73,10 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        float startedAt, pausedAt = -1f, oneShotEnd;
+        float startedAt, pausedAt = -1f;
         bool playing;
+        // The one-shots sounding, each with its end (unscaled time): they overlap, as Unity mixes them.
+        readonly List<KeyValuePair<AudioClip, float>> shots = new List<KeyValuePair<AudioClip, float>>();
 
         public AudioClip clip;
         public float volume = 1f;
@@ -82,23 +89,29 @@ namespace UnityEngine
             get
             {
                 if (pausedAt >= 0f) return false;
-                if (Time.unscaledTime < oneShotEnd) return true;
+                if (Sounding().Any()) return true;
                 return playing && clip != null && (loop || Time.unscaledTime - startedAt < clip.length);
             }
         }
         public void Play() { playing = true; pausedAt = -1f; startedAt = Time.unscaledTime; }
-        public void Stop() { playing = false; pausedAt = -1f; oneShotEnd = 0f; }
+        public void Stop() { playing = false; pausedAt = -1f; shots.Clear(); }
         public void Pause() { if (isPlaying) pausedAt = Time.unscaledTime; }
         public void UnPause()
         {
             if (pausedAt < 0f) return;
             startedAt += Time.unscaledTime - pausedAt;
-            oneShotEnd += Time.unscaledTime - pausedAt;
+            for (int i = 0; i < shots.Count; i++) shots[i] = new KeyValuePair<AudioClip, float>(shots[i].Key, shots[i].Value + Time.unscaledTime - pausedAt);
             pausedAt = -1f;
         }
         public void PlayOneShot(AudioClip shot)
         {
-            if (shot != null) oneShotEnd = Math.Max(oneShotEnd, Time.unscaledTime + shot.length);
+            shots.RemoveAll(s => s.Value <= Time.unscaledTime);
+            if (shot != null) shots.Add(new KeyValuePair<AudioClip, float>(shot, Time.unscaledTime + shot.length));
+        }
+        // The one-shots heard now (the player's screen lists them).
+        public IEnumerable<AudioClip> Sounding()
+        {
+            return pausedAt >= 0f ? Enumerable.Empty<AudioClip>() : shots.Where(s => s.Value > Time.unscaledTime).Select(s => s.Key).ToList();
         }
     }
 
