@@ -285,6 +285,10 @@ public static partial class Scenes
         foreach (string f in new[] { "Txt_Next", "GO_BtnNext", "GO_BtnCancel", "GO_BtnClose" }) b.shared["InfoController." + f] = b.Obj(f, next);
         b.shared["GO_TravelWindow"] = b.Window<TravelController>("TravelWindow").gameObject;
         b.shared["GO_InAppWindow"] = b.Window<InAppController>("InAppWindow").gameObject;
+        // The restore button (Apple only) carries its text.
+        GameObject restore = b.Obj("GO_Restore", (GameObject)b.shared["GO_InAppWindow"]);
+        b.shared["InAppController.GO_Restore"] = restore;
+        b.shared["InAppController.Txt_Restore"] = b.Obj("Txt_Restore", restore);
         b.shared["GO_RStoreWindow"] = b.Window<RStoreController>("RStoreWindow").gameObject;
         b.shared["GO_SettingWindow"] = Settings(b).gameObject;
         b.shared["GO_TipWindow"] = b.Window<TipController>("TipWindow").gameObject;

@@ -43,6 +43,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal readonly HashSet<Collider2D> touching = new HashSet<Collider2D>();
+        internal int checkedFrame = -1;
     }
 
     public class BoxCollider2D : Collider2D
@@ -66,18 +67,27 @@ namespace UnityEngine
                 .Select(c => new RaycastHit2D { collider = c }).ToArray();
         }
 
-        // OnTriggerEnter2D when a trigger's rectangle starts to overlap another collider's.
+        // OnTriggerEnter2D, to both objects, when a trigger's rectangle starts to overlap another collider's. A contact
+        // ends when either collider is disabled or inactive, so it begins again when they overlap after coming back.
         internal static void CheckContacts()
         {
             List<BoxCollider2D> all = Engine.objects.Where(o => o.activeInHierarchy)
                 .SelectMany(o => o.GetComponents<BoxCollider2D>()).Where(c => c.enabled).ToList();
+            HashSet<Collider2D> live = new HashSet<Collider2D>(all);
             foreach (BoxCollider2D a in all.Where(c => c.isTrigger))
             {
+                if (a.checkedFrame != Time.frameCount - 1) a.touching.Clear();
+                a.checkedFrame = Time.frameCount;
+                a.touching.RemoveWhere(b => !live.Contains(b));
                 foreach (BoxCollider2D b in all)
                 {
                     if (a == b) continue;
                     bool overlap = Overlaps(a, b);
-                    if (overlap && a.touching.Add(b)) Engine.Send(a.gameObject, "OnTriggerEnter2D", b);
+                    if (overlap && a.touching.Add(b))
+                    {
+                        Engine.Send(a.gameObject, "OnTriggerEnter2D", b);
+                        if (!b.isTrigger) Engine.Send(b.gameObject, "OnTriggerEnter2D", a);
+                    }
                     else if (!overlap) a.touching.Remove(b);
                 }
             }
