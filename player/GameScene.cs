@@ -10,9 +10,9 @@ public static partial class Scenes
 {
     static readonly string[] momoNames = { "Haha", "Mimi", "Kaka", "Huhu", "Nana", "Bibi", "Baba", "Kiki" };
 
-    static void Game(Build b, int stage)
+    static void Game(Build b)
     {
-        SoundsController sounds = b.Sounds();
+        b.Sounds();
         foreach (string f in new[] { "GO_Momo_Exp", "Txt_Momo_Exp", "GO_StunEffect", "GO_Teleffect", "GO_AttackEffect", "GO_Img_Momo", "GO_Lock2", "Txt_Name" })
             b.lengths[f] = 8;
         b.lengths["Btn_VC"] = b.lengths["GO_Lock"] = 12;

@@ -11,7 +11,7 @@ public static partial class Scenes
         else if (name == "02.Menu") Menu(b);
         else if (name == "03.Loading") Loading(b);
         else if (name == "00.Prologue" || name == "13.Epilogue") Movie(b);
-        else if (name.Length == 8 && name.Substring(2) == ".Game" + name[1]) Game(b, name[1] - '0');
+        else if (name.Length == 8 && name.Substring(2) == ".Game" + name[1]) Game(b);
         else UnityEngine.Application.report("story scene " + name + " (no script of this game: it loads empty)");
         b.Wire();
     }
