@@ -24,6 +24,11 @@ public class Build
     // a field of a component type gets that component of the object.
     public readonly Dictionary<string, object> shared = new Dictionary<string, object>();
 
+    // The button objects of the handlers that the scripts hide, disable or put inside a part of a window, by handler
+    // ("Type.Method", or "Type.Method arg" for one handler behind several buttons): a person presses the handler
+    // only while one of them is on screen and enabled.
+    public readonly Dictionary<string, GameObject[]> buttons = new Dictionary<string, GameObject[]>();
+
     public Build(string sceneName)
     {
         canvas = new GameObject(sceneName);
@@ -66,6 +71,11 @@ public class Build
         Animator a = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
         a.AddClip(when, length, animate);
         return a;
+    }
+
+    public void Button(string handler, params GameObject[] objects)
+    {
+        buttons[handler] = objects;
     }
 
     public T Find<T>() where T : Component

@@ -177,6 +177,12 @@ public static partial class Scenes
         quest.AddComponent<Image>();
         b.Clip(quest, "enable", 1f, () => gc.CallbackQuestStart());
         gc.GO_Quest = quest;
+        gc.Img_Quest = b.Obj("Img_Quest", quest).AddComponent<Image>();
+        gc.Sli_Quest = b.Obj("Sli_Quest", quest).AddComponent<Slider>();
+        // A voice command's "XP +n" in its panel.
+        gc.GO_VoiceExp = b.Obj("GO_VoiceExp", game);
+        gc.GO_VoiceExp.AddComponent<Image>();
+        gc.Txt_VoiceExp = b.Obj("Txt_VoiceExp", gc.GO_VoiceExp).AddComponent<Text>();
 
         // The item bar: three icons with DragDrop, their event triggers as in the scene.
         GameObject bar = b.Obj("ItemBackground", null, 0, -800, 600, 200);
@@ -242,12 +248,14 @@ public static partial class Scenes
             GameObject food = b.Obj("Food" + n, foods);
             b.shared["StoreController.Txt_Food" + n] = b.Obj("Txt_Food" + n, food);
             if (n[1] != '1') foreach (string f in new[] { "Btn_Food", "FoodOff", "FoodLock", "FoodGold" }) b.shared["StoreController." + f + n] = b.Obj(f + n, food);
+            b.Button("StoreController.OnClickFood" + n, n[1] == '1' ? food : (GameObject)b.shared["StoreController.Btn_Food" + n]);
         }
         foreach (string k in new[] { "Medkit", "Charm", "Shoes" })
         {
             // Its title and explanation; the charm's and shoes' grade and picture, their price hidden while locked.
             GameObject tab = b.Obj("GO_" + k, items), price = tab;
             b.shared["StoreController.GO_" + k] = tab;
+            b.Button("StoreController.OnClick" + k, tab);
             foreach (string f in new[] { "Title", "Explain" }) b.shared["StoreController.Txt_" + k + f] = b.Obj("Txt_" + k + f, tab);
             if (k != "Medkit")
             {
@@ -258,7 +266,8 @@ public static partial class Scenes
             b.shared["StoreController.Txt_" + k] = b.Obj("Txt_" + k, price);
         }
         b.shared["StoreController.GO_UpgradeEffect"] = new[] { UpgradeEffect(b, items, "GO_UpgradeEffect1"), UpgradeEffect(b, items, "GO_UpgradeEffect2") };
-        b.shared["GO_VCWindow"] = b.Window<VCController>("VCWindow").gameObject;
+        VCController vc = b.Window<VCController>("VCWindow");
+        b.shared["GO_VCWindow"] = vc.gameObject;
         AlbumController album = b.Window<AlbumController>("AlbumWindow");
         b.shared["GO_AlbumWindow"] = album.gameObject;
         // The album's pages, one a momo, its name on it.
@@ -268,7 +277,8 @@ public static partial class Scenes
             b.shared["AlbumController.GO_" + n] = page;
             b.shared["AlbumController.Txt_" + n] = b.Obj("Txt_" + n, page);
         }
-        GameObject info = b.Window<InfoController>("InfoWindow").gameObject;
+        InfoController infoWindow = b.Window<InfoController>("InfoWindow");
+        GameObject info = infoWindow.gameObject;
         b.shared["GO_InfoWindow"] = info;
         // Its two faces: a message (GO_Info) and the next chapter's conditions (GO_Next), each with a text and a check.
         GameObject message = b.Obj("GO_Info", info), next = b.Obj("GO_Next", info);
@@ -283,13 +293,28 @@ public static partial class Scenes
             b.shared["InfoController.GO_C" + n] = b.Obj("GO_C" + n, row);
         }
         foreach (string f in new[] { "Txt_Next", "GO_BtnNext", "GO_BtnCancel", "GO_BtnClose" }) b.shared["InfoController." + f] = b.Obj(f, next);
-        b.shared["GO_TravelWindow"] = b.Window<TravelController>("TravelWindow").gameObject;
+        TravelController travel = b.Window<TravelController>("TravelWindow");
+        b.shared["GO_TravelWindow"] = travel.gameObject;
         b.shared["GO_InAppWindow"] = b.Window<InAppController>("InAppWindow").gameObject;
         // The restore button (Apple only) carries its text.
         GameObject restore = b.Obj("GO_Restore", (GameObject)b.shared["GO_InAppWindow"]);
         b.shared["InAppController.GO_Restore"] = restore;
         b.shared["InAppController.Txt_Restore"] = b.Obj("Txt_Restore", restore);
-        b.shared["GO_RStoreWindow"] = b.Window<RStoreController>("RStoreWindow").gameObject;
+        GameObject rstore = b.Window<RStoreController>("RStoreWindow").gameObject;
+        b.shared["GO_RStoreWindow"] = rstore;
+        // The roaming store's slimes: each with its button, "off" cover and price (its text in it); slimes 3-8
+        // wait hidden until their momo has come (SetSlimes shows them).
+        for (int n = 1; n <= 8; n++)
+        {
+            GameObject slimeN = n < 3 ? rstore : b.Obj("GO_Slime" + n, rstore);
+            if (n >= 3) { b.shared["RStoreController.GO_Slime" + n] = slimeN; slimeN.SetActive(false); }
+            GameObject btn = b.Obj("Btn_Slime" + n, slimeN), price = b.Obj("GO_Price" + n, slimeN);
+            b.shared["RStoreController.Btn_Slime" + n] = btn;
+            b.shared["RStoreController.GO_SlimeOff" + n] = b.Obj("GO_SlimeOff" + n, slimeN);
+            b.shared["RStoreController.GO_Price" + n] = price;
+            b.shared["RStoreController.Txt_Price" + n] = b.Obj("Txt_Price" + n, price);
+            b.Button("RStoreController.OnClickSlime" + n, btn);
+        }
         b.shared["GO_SettingWindow"] = Settings(b).gameObject;
         b.shared["GO_TipWindow"] = b.Window<TipController>("TipWindow").gameObject;
         // The fade over everything that the next chapter and the travel darken before a scene loads: one object.
@@ -297,6 +322,21 @@ public static partial class Scenes
         fade.AddComponent<Image>();
         b.shared["GO_LoadPanel"] = fade;
         b.Wire();
+        // The buttons that the scripts hide or disable, or that sit in a tab or part of a window.
+        b.Button("GameController.OnClickInApp", gc.GO_InAppButton);
+        b.Button("GameController.OnClickRStore", gc.GO_RStore);
+        b.Button("GameController.OnClickNext", gc.GO_Next);
+        b.Button("GameController.OnClickTravel", gc.GO_Travel);
+        b.Button("GameController.OnClickAttack", qenemy);
+        for (int n = 1; n <= 12; n++) b.Button("GameController.OnClickVCButton " + n, vc.Btn_VC[n - 1].gameObject);
+        for (int n = 1; n <= 9; n++) b.Button("BuildController.OnClickBuilding" + n, build.Btn_Property[n - 1].gameObject);
+        for (int n = 1; n <= 8; n++) b.Button("BuildController.OnClickUpgrade" + n, build.GO_Upgrade[n - 1]);
+        b.Button("TravelController.OnClickBackground7", travel.GO_Ep1Button);
+        b.Button("TravelController.OnClickBackground8", travel.GO_Ep2Button);
+        b.Button("StatusController.OnClickBye", status.GO_Bye);
+        b.Button("AdultController.OnClickClose", adult.GO_ButtonClose);
+        b.Button("InfoController.OnClickNext", infoWindow.GO_BtnNext);
+        b.Button("InfoController.OnClickClose", infoWindow.GO_Info, infoWindow.GO_BtnCancel, infoWindow.GO_BtnClose);
         // The status window: its gauges run to 100; the momo pictures wait hidden.
         status.Sli_Chak.maxValue = status.Sli_Hungry.maxValue = 100;
         foreach (GameObject img in status.GO_Img_Momo) img.SetActive(false);

@@ -19,6 +19,13 @@ public static partial class Scenes
         b.Clip(menu, "enable", 1f, "CallbackSoundPop");
         ReviewController review = b.Window<ReviewController>("ReviewWindow");
         review.gameObject.SetActive(true);
+        // The story list: a button and a lock for each of the 18 stories.
+        b.lengths["Btn_Story"] = b.lengths["GO_Lock"] = 18;
+        StoryListController stories = b.Window<StoryListController>("StoryListWindow");
+        b.shared["GO_StoryListWindow"] = stories.gameObject;
+        b.Wire();
+        b.Button("MenuController.OnClickAdsList", menu.GetComponent<MenuController>().GO_AdsButton);
+        for (int n = 0; n < 18; n++) b.Button("StoryListController.OnClickStory " + n, stories.Btn_Story[n].gameObject);
     }
 
     static void Loading(Build b)
@@ -40,6 +47,7 @@ public static partial class Scenes
         b.Wire();
         foreach (GameObject illur in movie.GO_Illur) illur.SetActive(false);
         movie.GO_SettingButton.SetActive(false);
+        b.Button("MoiveController.OnClickSettings", movie.GO_SettingButton);
     }
 
     // The settings window of the game and movie scenes; its share button's NativeShare sits outside the window,

@@ -76,7 +76,9 @@ public class Player
                 for (int i = 1; i <= 10; i++) Move(from + (to - from) * (i / 10f));
                 Release();
                 break;
-            case "key": Input.PressKey(KeyCode.Escape); Frames(1); break;
+            // A key or a press is read in the frame's Update; a window that it opens starts in the next frame,
+            // before any other input can reach it.
+            case "key": Input.PressKey(KeyCode.Escape); Frames(2); break;
             case "slide": Named(w[1]).GetComponent<Slider>().value = Num(w[2]); Frames(1); break;
             case "screen": Screen(); break;
             case "where": Vector3 at = Where(w[1]); output.AppendLine(w[1] + " " + at.x.ToString(CultureInfo.InvariantCulture) + " " + at.y.ToString(CultureInfo.InvariantCulture)); break;
@@ -106,7 +108,15 @@ public class Player
             .FirstOrDefault(b => type.IsInstanceOfType(b) && b.isActiveAndEnabled);
         if (script == null) { output.AppendLine("no active " + p[0]); return; }
         MethodInfo m = type.GetMethods().FirstOrDefault(x => x.Name == p[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
-        if (m == null) { output.AppendLine("no button " + target); return; }
+        if (m == null || !(p[1].StartsWith("OnClick") || p[1].StartsWith("OnTab"))) { output.AppendLine("no button " + target + ": only the OnClick… and OnTab… handlers are buttons"); return; }
+        // Unity's button fires only while it is on screen and enabled.
+        GameObject[] button;
+        string handler = target + (arg == null ? "" : " " + arg);
+        if (Scenes.buttons.TryGetValue(handler, out button) && !button.Any(b => b.activeInHierarchy && (b.GetComponent<Button>() == null || b.GetComponent<Button>().enabled)))
+        {
+            output.AppendLine("the button of " + handler + " is not on screen");
+            return;
+        }
         object[] args = null;
         if (arg != null)
         {
@@ -125,7 +135,7 @@ public class Player
         pressed = Engine.ObjectsAt(at).Select(o => o.GetComponent<EventTrigger>()).FirstOrDefault(t => t != null);
         dragging = false;
         if (pressed != null && pressed.pointerDown != null) pressed.pointerDown();
-        Frames(1);
+        Frames(2);
     }
 
     void Move(Vector3 to)

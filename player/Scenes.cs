@@ -1,9 +1,13 @@
 // The scene builders, one for each scene that holds this game's scripts. A story scene holds none: it loads empty.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
 {
+    // The loaded scene's button objects, by handler (see Build.buttons).
+    public static Dictionary<string, GameObject[]> buttons = new Dictionary<string, GameObject[]>();
+
     public static void Make(string name)
     {
         Build b = new Build(name);
@@ -14,5 +18,6 @@ public static partial class Scenes
         else if (name.Length == 8 && name.Substring(2) == ".Game" + name[1]) Game(b);
         else UnityEngine.Application.report("story scene " + name + " (no script of this game: it loads empty)");
         b.Wire();
+        buttons = b.buttons;
     }
 }

@@ -29,6 +29,8 @@ public class EconomyTests
             s = p.Do("click TipController.OnClickClose", "wait 1", "screen");
             Assert.DoesNotContain("TipWindow", s);
             Assert.DoesNotContain("(paused)", s);
+            p.Do("quit");
+            Assert.DoesNotContain("TipWindow", p.Start("01.Game1").Do("wait 0.5", "screen"));
         }
     }
 

@@ -66,12 +66,33 @@ public class MenuTests
             Assert.Contains("open url: https://play.google.com/store/apps/dev?id=6606197575519776775", p.Do("click MenuController.OnClickAdsList"));
             p.Do("click MenuController.OnClickStoryList");
             Assert.Contains("scene 02.Menu (paused)", p.Screen());
-            Assert.Contains("GO_StoryListWindow", p.Screen());
-            Assert.DoesNotContain("quit", p.Do("key escape"));
+            Assert.Contains("StoryListWindow", p.Screen());
+            Assert.Contains("not on screen", p.Do("click StoryListController.OnClickStory 0"));
+            Assert.DoesNotContain("quit", p.Do("key escape", "wait 1"));
+            Assert.DoesNotContain("StoryListWindow", p.Screen());
+            Assert.DoesNotContain("(paused)", p.Screen());
             Assert.Contains("quit", p.Do("click MenuController.OnClick_Exit"));
         }
         using (Play p = new Play().Start("02.Menu"))
             Assert.Contains("quit", p.Do("wait 1", "key escape"));
+    }
+
+    [Fact]
+    public void StoryListReplaysAStoryReachedBackToTheMenuAndLocksTheOthers()
+    {
+        using (Play p = new Play().Save("StoryList", 14).Start("02.Menu"))
+        {
+            p.Do("click MenuController.OnClickStoryList");
+            Assert.Contains("not on screen", p.Do("click StoryListController.OnClickStory 14"));
+            p.Do("click StoryListController.OnClickStory 0", "wait 1");
+            Assert.Contains("scene 00.Prologue", p.Screen());
+            p.Do("wait 6");
+            for (int i = 0; i < 5; i++) p.Do("click MoiveController.OnClickScreen", "wait 1.1");
+            Assert.Contains("scene 02.Menu", p.Screen());
+            Assert.Equal(14, p.Saved("StoryList"));
+            p.Do("click MenuController.OnClickStoryList", "click StoryListController.OnClickClose", "wait 1", "click MenuController.OnClick_Play", "wait 1.1");
+            Assert.Contains("scene 03.Loading", p.Screen());
+        }
     }
 
     [Fact]

@@ -222,6 +222,8 @@ public class MomoTests
             Assert.Contains("GO_Ep1Lock", window);
             Assert.Contains("GO_Ep2Lock", window);
             Assert.DoesNotContain("GO_Ep1Button", window);
+            Assert.Contains("not on screen", p.Do("click TravelController.OnClickBackground7"));
+            Assert.Equal(14, p.Saved("StoryList"));
             p.Do("click TravelController.OnClickBackground3", "wait 1");
             Assert.Equal(3, p.Saved("Stage"));
             Assert.True(Sees(p, "scene 03.Game3", 5));

@@ -33,6 +33,7 @@ public class TipController : MonoBehaviour
         Time.timeScale = 1f;
         SC_Sounds.ResumeLoopSound();
         S_Singleton.SetShowTipPopup(false);
+        S_Singleton.SetAutoTip(false); // shown once; NextChapter sets it again for the new chapters' tips
         GO_Window.SetActive(false);
     }
 }
