@@ -8,7 +8,7 @@ using Xunit;
 public class BattleTests
 {
     // A returning player's game: "Key=value ..." saved, the tip window off, then 01.Game1.
-    static Play Game(string save)
+    internal static Play Game(string save)
     {
         Play p = new Play().Save("AutoTip", 0).Save("Money", 50000).Save("Shoes", 5);
         foreach (string kv in save.Split(' ')) p.Save(kv.Split('=')[0], int.Parse(kv.Split('=')[1]));
@@ -16,14 +16,14 @@ public class BattleTests
     }
 
     // n fed adult momos (Haha first), the chapter by StoryList, the level.
-    static string Adults(int n, int storyList, int level)
+    internal static string Adults(int n, int storyList, int level)
     {
         return string.Join(" ", Enumerable.Range(1, n).Select(i => "Slime" + i + "=1 Hungry" + i + "=100")) + " StoryList=" + storyList + " Level=" + level;
     }
 
     // Plays on until the screen shows the sign. Below the chapter's level cap a quest comes every 30-40 s; an active
     // player answers it at once (any voice command), else it stops the 50-60 s count to the enemy.
-    static void Await(Play p, string sign, double step = 1)
+    internal static void Await(Play p, string sign, double step = 1)
     {
         for (int i = 0; i < 200; i++)
         {
@@ -44,7 +44,7 @@ public class BattleTests
 
     // Touches the momo in its attack form, drags down (the arrow), aims by dragging sideways (7 degrees a step, left
     // aims right), releases: the momo flies at the target where it is now (and the player watches it fly).
-    static void Fire(Play p, string momo, string target)
+    internal static void Fire(Play p, string momo, string target)
     {
         float[] m = Where(p, "Image_" + momo + "_Attack"), e = Where(p, target);
         int steps = (int)Math.Round(Math.Atan2(e[0] - m[0], e[1] - m[1]) * 180 / Math.PI / 7);

@@ -36,4 +36,55 @@ public class SlipTests
             Assert.Contains("Txt_Food33 \"27,000\"", screen);
         }
     }
+
+    [Fact]
+    public void QuestAnsweredByHahaAloneGivesTheExpOfOneMomo()
+    {
+        using (Play p = new Play().Save("StoryList", 14).Save("Hungry1", 100).Save("AutoTip", 0).Start("01.Game1"))
+        {
+            BattleTests.Await(p, "GO_Quest");
+            p.Do("wait 1.5", "click GameController.OnClickVC", "click GameController.OnClickVCButton 1", "wait 4");
+            Assert.Contains("Txt_VoiceExp \"XP +20\"", p.Screen());
+            Assert.Equal(20, p.Saved("Exp"));
+        }
+    }
+
+    [Fact]
+    public void QuestIsCancelledWhenTheOnlyMomoIsSick()
+    {
+        using (Play p = new Play().Save("StoryList", 14).Save("Hungry1", 100).Save("Disease1", 1).Save("Chak1", 100).Save("AutoTip", 0).Start("01.Game1"))
+        {
+            BattleTests.Await(p, "GO_Quest");
+            Assert.DoesNotContain("GO_Quest", p.Do("wait 2", "screen"));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, 0)]
+    [InlineData(2, 1000 + 50)]
+    public void UpgradingTheJunglePaysOnlyAGoldBoxInTheRoomOnScreen(int livingRoom, int gold)
+    {
+        using (Play p = new Play().Save("StoryList", 6).Save("Background1", livingRoom).Save("Money", 150000).Save("AutoTip", 0).Start("01.Game1"))
+        {
+            p.Do("click GameController.OnClickBuild", "click BuildController.OnTabBackground", "click BuildController.OnClickUpgrade2", "click BuildController.OnClickClose", "wait 45");
+            Assert.Equal(2, p.Saved("Background2"));
+            Assert.Equal(gold, p.Saved("Money"));
+        }
+    }
+
+    [Fact]
+    public void RoamingStoreComesForAMomoLostAfterABattleThatTookNobody()
+    {
+        // Chapter 21 at its level cap, four adults (Huhu sick): a UFO shot down, then a UFO that takes Haha.
+        using (Play p = BattleTests.Game(BattleTests.Adults(4, 6, 8) + " Disease4=1"))
+        {
+            BattleTests.Await(p, "GO_Beam1");
+            BattleTests.Fire(p, "Haha", "Enemy01");
+            BattleTests.Fire(p, "Kaka", "Enemy01");
+            BattleTests.Await(p, "GO_Beam1");
+            p.Do("wait 8");
+            Assert.Equal(1, p.Saved("Disappeared1"));
+            Assert.Contains("GO_RStore", p.Do("wait 31", "screen"));
+        }
+    }
 }

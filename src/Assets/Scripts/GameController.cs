@@ -1422,9 +1422,10 @@ public class GameController : MonoBehaviour {
                     V_RStorePosition.y = 420f;
                     GO_RStore.SetActive(true);
                     GO_RStore.transform.DOLocalMove(V_RStorePosition, 2f).SetEase(Ease.OutBack).OnComplete(CallbackRstore).SetAutoKill(true);
-                    break;
+                    yield break;
                 }
             }
+            bRstoreReady = false; //no momo disappeared, Rstore not coming
         }
     }
 
@@ -1588,7 +1589,7 @@ public class GameController : MonoBehaviour {
         int iRandomTime = Random.Range(30, 40);
         yield return new WaitForSeconds(iRandomTime);
 
-        if (!bMoneyGauge){
+        if (!bMoneyGauge || iBackgroundLevel < 2){
             yield break;
         }
 
@@ -2379,7 +2380,7 @@ public class GameController : MonoBehaviour {
         while(Sli_Quest.value > 0f && bQuest){ //quest time left
             iMomoAvailable = 0;
             for(int i = 0;i < iMaxChar;i++){
-                if (GO_Momo_Image[i].activeSelf && bCheckQuest(C_Momo[i])){
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckQuest(C_Momo[i])){
                     iMomoAvailable++;
                 }
             }
@@ -2436,7 +2437,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(3);
                 }
@@ -2446,7 +2447,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(4);
                 }
@@ -2456,7 +2457,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(5);
                 }
@@ -2466,7 +2467,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(6);
                 }
@@ -2476,7 +2477,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(7);
                 }
@@ -2486,7 +2487,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetChangeAnimation(0);
                 }
@@ -2496,7 +2497,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(8);
                 }
@@ -2506,7 +2507,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(9);
                 }
@@ -2516,7 +2517,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(10);
                 }
@@ -2526,7 +2527,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(11);
                 }
@@ -2536,7 +2537,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetAnimation(12);
                 }
@@ -2546,7 +2547,7 @@ public class GameController : MonoBehaviour {
                 yield return new WaitForEndOfFrame();
             }
             for (int i = 0; i < iMaxChar; i++) {
-                if (GO_Momo_Image[i].activeSelf && bCheckVC(C_Momo[i])) {
+                if (GO_Momo_Image[i].activeInHierarchy && bCheckVC(C_Momo[i])) {
                     iMomoVCCount++;
                     C_Momo[i].SetChangeAnimation(1);
                 }
