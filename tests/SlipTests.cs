@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The slips mended in the game's scripts, each seen through the game scene.
@@ -75,15 +76,16 @@ public class SlipTests
     [Fact]
     public void RoamingStoreComesForAMomoLostAfterABattleThatTookNobody()
     {
-        // Chapter 21 at its level cap, four adults (Huhu sick): a UFO shot down, then a UFO that takes Haha.
-        using (Play p = BattleTests.Game(BattleTests.Adults(4, 6, 8) + " Disease4=1"))
+        // Chapter 21 at its level cap, four adults that stay adults (Huhu sick): a UFO shot down, then a UFO that takes one.
+        using (Play p = BattleTests.Game(BattleTests.Adults(4, 6, 8) + " Disease4=1 Chak1=100 Chak2=100 Chak3=100 Chak4=100"))
         {
             BattleTests.Await(p, "GO_Beam1");
             BattleTests.Fire(p, "Haha", "Enemy01");
             BattleTests.Fire(p, "Kaka", "Enemy01");
-            BattleTests.Await(p, "GO_Beam1");
             p.Do("wait 8");
-            Assert.Equal(1, p.Saved("Disappeared1"));
+            BattleTests.Await(p, "GO_Beam1", 2);
+            p.Do("wait 8");
+            Assert.Equal(1, Enumerable.Range(1, 4).Sum(i => p.Saved("Disappeared" + i)));
             Assert.Contains("GO_RStore", p.Do("wait 31", "screen"));
         }
     }
