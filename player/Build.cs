@@ -108,12 +108,12 @@ public class Build
     // Fills every null public field of every game script in the scene.
     public void Wire()
     {
-        for (int done = 0; ;)
+        for (HashSet<MonoBehaviour> done = new HashSet<MonoBehaviour>(); ;)
         {
-            List<MonoBehaviour> scripts = canvas.GetComponentsInChildren<MonoBehaviour>().Where(IsGame).ToList();
-            if (scripts.Count == done) break;
-            foreach (MonoBehaviour s in scripts.Skip(done)) WireFields(s);
-            done = scripts.Count;
+            // a script that wiring adds may stand anywhere in the hierarchy: each one not yet wired, once
+            List<MonoBehaviour> scripts = canvas.GetComponentsInChildren<MonoBehaviour>().Where(IsGame).Where(done.Add).ToList();
+            if (scripts.Count == 0) break;
+            foreach (MonoBehaviour s in scripts) WireFields(s);
         }
     }
 
