@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -100,6 +101,29 @@ public class BattleTests
     }
 
     [Fact]
+    public void ThiefShotDownOnItsWayToTheMoneyStealsNothing()
+    {
+        using (Play p = Game(Adults(4, 8, 2)))
+        {
+            Await(p, "Enemy02");
+            p.Do("wait 5");
+            Fire(p, "Haha", "Enemy02");
+            Fire(p, "Mimi", "Enemy02");
+            // It ends its search with a 2-3 s move up to the money (y 500), above where it searched (y 300-460).
+            for (int i = 0; i < 100 && Where(p, "Enemy02")[1] <= 460; i++) p.Do("wait 0.1");
+            TextWriter console = Console.Error;
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            Fire(p, "Kaka", "Enemy02");
+            Assert.Contains("Txt_Enemy_Exp \"XP +600\"", p.Screen());
+            p.Do("wait 8");
+            Console.SetError(console);
+            Assert.Equal(50000, p.Saved("Money"));
+            Assert.Equal("", errors.ToString());
+        }
+    }
+
+    [Fact]
     public void ThiefStealsFromTheBalanceLeftAfterAPurchase()
     {
         using (Play p = Game(Adults(4, 8, 2)))
@@ -147,19 +171,24 @@ public class BattleTests
         }
     }
 
-    [Fact]
-    public void BossFallsAtThe56thTapWithCharm5()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // shot down 3.7 s into the 4 s between its ghosts and their attack: nobody is hurt
+    public void BossFallsAtThe56thTapWithCharm5(bool afterItsGhosts)
     {
         // Chapter 31 with the third background upgrade and five adults: the ghost boss, 14,000 HP.
         using (Play p = Game(Adults(5, 8, 11) + " BgUpgrade3=1 Charm=5"))
         {
             Await(p, "Image_QEnemy03");
+            if (afterItsGhosts) Await(p, "GO_GhostEffectLeft", 0.1);
+            if (afterItsGhosts) p.Do("wait 0.9"); // 56 taps take 2.8 s
             for (int i = 0; i < 55; i++) p.Do("tap Image_QEnemy03");
             Assert.DoesNotContain("GO_ExplosionQEffect", p.Screen());
             p.Do("tap Image_QEnemy03");
             Assert.Contains("GO_ExplosionQEffect", p.Screen());
-            p.Do("wait 1");
+            p.Do("wait 5");
             Assert.DoesNotContain("Image_QEnemy03", p.Screen());
+            Assert.Contains("Image_Haha\n", p.Screen());
         }
     }
 

@@ -232,8 +232,9 @@ public class EconomyTests
             Assert.Equal(50000, p.Saved("Money"));
             Assert.DoesNotContain("BuyWindow", s);
             Assert.DoesNotContain("GO_PropertyOff1", s);
-            s = p.Do("click BuildController.OnClickClose", "wait 47", "screen");
-            Assert.Contains("Txt_BuildingMoney \"+ 1,000G\"", s);
+            // the income shows outside a quest: the player answers the quest that comes first
+            p.Do("click BuildController.OnClickClose");
+            BattleTests.Await(p, "Txt_BuildingMoney \"+ 1,000G\"");
             Assert.Equal(51000, p.Saved("Money"));
         }
     }

@@ -191,7 +191,8 @@ public class MomoTests
             Assert.Contains("GO_C1", info);
             Assert.Contains("GO_BtnNext", info);
             Assert.DoesNotContain("Txt_Condition2", info);
-            p.Do("click InfoController.OnClickNext", "wait 2");
+            // a second tap while the window closes counts once
+            p.Do("click InfoController.OnClickNext", "click InfoController.OnClickNext", "wait 2");
             Assert.Contains("scene 02.Ch1_2", p.Screen());
             Assert.Equal(3, p.Saved("StoryList"));
             Assert.Equal(1, p.Saved("Slime2"));

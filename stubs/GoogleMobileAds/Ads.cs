@@ -70,6 +70,8 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request) { loaded = true; }
         public bool IsLoaded() { return loaded; }
+        // The ad is let go: no longer loaded, its handlers dropped.
+        public void Destroy() { loaded = false; OnAdClosed = null; }
 
         public void Show()
         {

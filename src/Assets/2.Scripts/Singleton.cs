@@ -295,6 +295,9 @@ public class Singleton : MonoBehaviour
 
     public void InitInterAD()
     {
+        if (interstitial != null)
+            interstitial.Destroy();
+
         interstitial = new InterstitialAd(adUnitIdInter);
         interstitial.OnAdClosed += ADInterClosed;
         LoadADInter();

@@ -1378,7 +1378,7 @@ public class GameController : MonoBehaviour {
                     iBuildingMoney += 5000;
                 }
                 if (iBuildingMoney > 0){
-                    if (!bQuest || !bEnemy){
+                    if (!bQuest && !bEnemy){
                         ShowBuildingMoney(iBuildingMoney);
                     }
                     StartCoroutine("CalcMoney", 4);
@@ -2009,6 +2009,8 @@ public class GameController : MonoBehaviour {
         iNextExp = iExpLevelUp[iLevel - 1];
         if (iLevel == 1){
             fExpBar = 100 * (int)iExp / iNextExp;
+        } else if (iLevel == 20){ //visual of level max is 100
+            fExpBar = 100;
         } else {
             iBeforeExp = iExpLevelUp[iLevel - 2];
             fExpBar = 100 * ((int)iExp - iBeforeExp) / (iNextExp - iBeforeExp);

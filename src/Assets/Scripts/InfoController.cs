@@ -172,6 +172,8 @@ public class InfoController : MonoBehaviour
 
     public void OnClickNext()
     {
+        if (bNextChapter) return;
+
         SC_Sounds.PlayClick();
 
         bNextChapter = true;
@@ -605,6 +607,10 @@ public class InfoController : MonoBehaviour
         GO_C2.SetActive(true);
         GO_C3.SetActive(true);
         GO_C4.SetActive(true);
+
+        GO_Condition2.SetActive(true);
+        GO_Condition3.SetActive(true);
+        GO_Condition4.SetActive(true);
 
         GO_BtnNext.SetActive(false);
         GO_BtnCancel.SetActive(false);

@@ -301,7 +301,10 @@ public class QEnemy : MonoBehaviour
 			this.GO_GhostEffectLeft.SetActive(true);
 			this.GO_GhostEffectRight.SetActive(true);
 			yield return new WaitForSeconds(4f);
-			this.GC_Controller.QEnemyAllAttack();
+			if (this.iHP > 0)
+			{
+				this.GC_Controller.QEnemyAllAttack();
+			}
 			yield return new WaitForSeconds(2f);
 			if (this.iHP > 0)
 			{

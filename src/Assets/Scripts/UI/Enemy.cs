@@ -279,6 +279,8 @@ public class Enemy : MonoBehaviour {
 	}
 
 	void CallbackStealing() {
+		if (iHP <= 0) return;
+
 		StartCoroutine("Stealing");
 	}
 

@@ -114,6 +114,8 @@ public class TravelController : MonoBehaviour
 
     public void CallbackShowOff()
     {
+        if (!(bool)S_Singleton.GetShowTravelPopup()) return;
+
         Time.timeScale = 1f;
         SC_Sounds.ResumeLoopSound();
         S_Singleton.SetShowTravelPopup(false);
