@@ -114,10 +114,15 @@ public class BattleTests
             TextWriter console = Console.Error;
             StringWriter errors = new StringWriter();
             Console.SetError(errors);
-            Fire(p, "Kaka", "Enemy02");
-            Assert.Contains("Txt_Enemy_Exp \"XP +600\"", p.Screen());
-            p.Do("wait 8");
-            Console.SetError(console);
+            string shot;
+            try
+            {
+                Fire(p, "Kaka", "Enemy02");
+                shot = p.Screen();
+                p.Do("wait 8");
+            }
+            finally { Console.SetError(console); }
+            Assert.Contains("Txt_Enemy_Exp \"XP +600\"", shot);
             Assert.Equal(50000, p.Saved("Money"));
             Assert.Equal("", errors.ToString());
         }
@@ -180,8 +185,11 @@ public class BattleTests
         using (Play p = Game(Adults(5, 8, 11) + " BgUpgrade3=1 Charm=5"))
         {
             Await(p, "Image_QEnemy03");
-            if (afterItsGhosts) Await(p, "GO_GhostEffectLeft", 0.1);
-            if (afterItsGhosts) p.Do("wait 0.9"); // 56 taps take 2.8 s
+            if (afterItsGhosts)
+            {
+                Await(p, "GO_GhostEffectLeft", 0.1);
+                p.Do("wait 0.9"); // 56 taps take 2.8 s
+            }
             for (int i = 0; i < 55; i++) p.Do("tap Image_QEnemy03");
             Assert.DoesNotContain("GO_ExplosionQEffect", p.Screen());
             p.Do("tap Image_QEnemy03");
