@@ -70,12 +70,12 @@ public class QEnemy : MonoBehaviour
 
 	public void AnimationMoving()
 	{
-		this.A_State.SetInteger("state", 0);
+		this.A_State.SetInteger("state", (int)State.Moving);
 	}
 
 	public void AnimationAttack()
 	{
-		this.A_State.SetInteger("state", 1);
+		this.A_State.SetInteger("state", (int)State.Attack);
 	}
 
 	public void AttackDamage()
@@ -90,7 +90,7 @@ public class QEnemy : MonoBehaviour
 	{
 		if (this.iEnemyType == 0)
 		{
-			this.A_State.SetInteger("state", 2);
+			this.A_State.SetInteger("state", (int)State.Escape);
 		}
 		else if (this.iEnemyType == 1)
 		{
@@ -148,9 +148,9 @@ public class QEnemy : MonoBehaviour
 	{
 		this.iEnemyType = 2;
 		this.GO_ExplosionQEffect.GetComponent<BattleEffect>().SetType(this.iEnemyType);
-		int num = Random.Range(0, 2);
+		int iRand = Random.Range(0, 2);
 		this.iHP = 14000;
-		if (num == 0)
+		if (iRand == 0)
 		{
 			this.V_EnemyPosition.x = 600f;
 		}
@@ -158,8 +158,8 @@ public class QEnemy : MonoBehaviour
 		{
 			this.V_EnemyPosition.x = -600f;
 		}
-		num = Random.Range(-200, 201);
-		this.V_EnemyPosition.y = (float)num;
+		iRand = Random.Range(-200, 201);
+		this.V_EnemyPosition.y = iRand;
 		this.GO_QuestEnemy[this.iEnemyType].transform.localPosition = this.V_EnemyPosition;
 		this.GO_QuestEnemy[this.iEnemyType].SetActive(true);
 		base.StartCoroutine("QEnemy03");
@@ -167,8 +167,8 @@ public class QEnemy : MonoBehaviour
 
 	public void DamagedQEnemy()
 	{
-		int num = 50 * (int)this.S_Singleton.GetCharm();
-		this.iHP -= num;
+		int iDamage = 50 * (int)this.S_Singleton.GetCharm();
+		this.iHP -= iDamage;
 		if (this.iHP <= 0)
 		{
 			this.V_BattleEffect = this.GO_QuestEnemy[this.iEnemyType].transform.localPosition;
@@ -252,7 +252,7 @@ public class QEnemy : MonoBehaviour
 			iXPosition = Random.Range(-250, 251);
 			iYPosition = Random.Range(-220, 221);
 			iMoveTime = Random.Range(1, 3);
-			if ((float)iXPosition > this.V_EnemyPosition.x)
+			if (iXPosition > this.V_EnemyPosition.x)
 			{
 				this.V_GhostRotation.x = -1f;
 			}
@@ -261,11 +261,11 @@ public class QEnemy : MonoBehaviour
 				this.V_GhostRotation.x = 1f;
 			}
 			this.GO_QuestEnemy[this.iEnemyType].transform.localScale = this.V_GhostRotation;
-			this.V_EnemyPosition.x = (float)iXPosition;
-			this.V_EnemyPosition.y = (float)iYPosition;
-			this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, (float)iMoveTime, false).SetEase(Ease.InOutBack).SetAutoKill(true);
+			this.V_EnemyPosition.x = iXPosition;
+			this.V_EnemyPosition.y = iYPosition;
+			this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, iMoveTime, false).SetEase(Ease.InOutBack).SetAutoKill(true);
 			iExploreTime -= iMoveTime;
-			yield return new WaitForSeconds((float)iMoveTime);
+			yield return new WaitForSeconds(iMoveTime);
 		}
 		if (0f > this.V_EnemyPosition.x)
 		{
@@ -278,7 +278,7 @@ public class QEnemy : MonoBehaviour
 		this.GO_QuestEnemy[this.iEnemyType].transform.localScale = this.V_GhostRotation;
 		this.V_EnemyPosition.x = 0f;
 		this.V_EnemyPosition.y = 200f;
-		this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, (float)iMoveTime, false).SetEase(Ease.InOutBack).OnComplete(new TweenCallback(this.CallbackAllAttack))
+		this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, iMoveTime, false).SetEase(Ease.InOutBack).OnComplete(new TweenCallback(this.CallbackAllAttack))
 			.SetAutoKill(true);
 		yield break;
 	}

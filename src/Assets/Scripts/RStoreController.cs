@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -182,33 +181,27 @@ public class RStoreController : MonoBehaviour
 
 	public void SetSlimes()
 	{
-		ObscuredBool value = this.S_Singleton.GetSlime(3);
-		if (value)
+		if (this.S_Singleton.GetSlime(3))
 		{
 			this.GO_Slime3.SetActive(true);
 		}
-		ObscuredBool value2 = this.S_Singleton.GetSlime(4);
-		if (value2)
+		if (this.S_Singleton.GetSlime(4))
 		{
 			this.GO_Slime4.SetActive(true);
 		}
-		ObscuredBool value3 = this.S_Singleton.GetSlime(5);
-		if (value3)
+		if (this.S_Singleton.GetSlime(5))
 		{
 			this.GO_Slime5.SetActive(true);
 		}
-		ObscuredBool value4 = this.S_Singleton.GetSlime(6);
-		if (value4)
+		if (this.S_Singleton.GetSlime(6))
 		{
 			this.GO_Slime6.SetActive(true);
 		}
-		ObscuredBool value5 = this.S_Singleton.GetSlime(7);
-		if (value5)
+		if (this.S_Singleton.GetSlime(7))
 		{
 			this.GO_Slime7.SetActive(true);
 		}
-		ObscuredBool value6 = this.S_Singleton.GetSlime(8);
-		if (value6)
+		if (this.S_Singleton.GetSlime(8))
 		{
 			this.GO_Slime8.SetActive(true);
 		}
@@ -317,8 +310,7 @@ public class RStoreController : MonoBehaviour
 		{
 			this.Txt_Money.text = string.Format("{0:#,###}", this.iMoney);
 		}
-		float value7 = (float)this.iMoney * 0.1f;
-		this.iPrice = (int)value7;
+		this.iPrice = (int)(this.iMoney * 0.1f);
 		if (this.iPrice == 0)
 		{
 			this.Txt_Price1.text = "0";
