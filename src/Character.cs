@@ -220,28 +220,28 @@ public class Character : MonoBehaviour
 
 	public void Feed(int iParam, int iFood)
 	{
-		int a = 0;
+		int iAmount = 0;
 		if(iFood == 0 || iFood == 3 || iFood == 6)
 		{
-			a = 10;	
+			iAmount = 10;	
 		}
 		else if(iFood == 1 || iFood == 4 || iFood == 7)
 		{
-			a = 20;	
+			iAmount = 20;	
 		}
 		else
 		{
-			a = 40;	
+			iAmount = 40;	
 		}
 		if(iParam == 0)
 		{
-			a = (int)(a * 1.5f);
+			iAmount = (int)(iAmount * 1.5f);
 		}
 		else if(iParam == 1)
 		{
-			a = (int)(a * 0.5f);
+			iAmount = (int)(iAmount * 0.5f);
 		}
-		iHungry += a;
+		iHungry += iAmount;
 		if(iHungry > 100)
 		{
 			iHungry = 100;	
@@ -355,7 +355,7 @@ public class Character : MonoBehaviour
 
     public void PlayIdle()
     {
-        fIdleTime = (float)Random.Range(3.0f, 6.0f);
+        fIdleTime = Random.Range(3.0f, 6.0f);
         A_State.SetInteger("state", (int)State.Idle);
         StartCoroutine("CheckTimeIdle");
     }
@@ -426,7 +426,7 @@ public class Character : MonoBehaviour
 
     public void SetAnimation(int iParam)
     {
-        if(A_State.GetInteger("state") > 1) // 대기(0), 걷기(1) 이 아니고 다른 액션일때.
+        if(A_State.GetInteger("state") > (int)State.Walk) // 대기(0), 걷기(1) 이 아니고 다른 액션일때.
         {
             return;
         }

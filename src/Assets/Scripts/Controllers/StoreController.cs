@@ -493,56 +493,56 @@ public class StoreController : MonoBehaviour
     //-----------------------------------------------------------
     private void ShowCharm()
     {
-        int v_iUmbrella = S_Singleton.GetCharm();
+        int v_iCharm = S_Singleton.GetCharm();
         
-        if (v_iUmbrella == 2)
+        if (v_iCharm == 2)
         {
             Img_Charm.sprite = Spr_ImagesUI[95];
         }
-        else if (v_iUmbrella == 3)
+        else if (v_iCharm == 3)
         {
             Img_Charm.sprite = Spr_ImagesUI[96];
         }
-        else if (v_iUmbrella == 4)
+        else if (v_iCharm == 4)
         {
             Img_Charm.sprite = Spr_ImagesUI[97];
         }
-        else if (v_iUmbrella == 5)
+        else if (v_iCharm == 5)
         {
             Img_Charm.sprite = Spr_ImagesUI[98];
         }
 
-        Txt_CharmGrade.text = v_iUmbrella.ToString();
+        Txt_CharmGrade.text = v_iCharm.ToString();
 
-        if (v_iUmbrella != iUpgradeMax)
+        if (v_iCharm != iUpgradeMax)
         {
-            Txt_Charm.text = string.Format("{0:#,###}", iUpgradePrice[v_iUmbrella - 1]);
+            Txt_Charm.text = string.Format("{0:#,###}", iUpgradePrice[v_iCharm - 1]);
         }
 
         GO_CharmPrice.SetActive(true);
 
-        if (v_iUmbrella == 1 && iLevel < 5)
+        if (v_iCharm == 1 && iLevel < 5)
         {
             GO_CharmPrice.SetActive(false);
         }
-        else if (v_iUmbrella == 2 && iLevel < 9)
+        else if (v_iCharm == 2 && iLevel < 9)
         {
             GO_CharmPrice.SetActive(false);
         }
-        else if (v_iUmbrella == 3 && iLevel < 13)
+        else if (v_iCharm == 3 && iLevel < 13)
         {
             GO_CharmPrice.SetActive(false);
         }
-        else if (v_iUmbrella == 4 && iLevel < 17)
+        else if (v_iCharm == 4 && iLevel < 17)
         {
             GO_CharmPrice.SetActive(false);
         }
-        else if (v_iUmbrella == 4 && !S_Singleton.GetBgUpgrade(2))
+        else if (v_iCharm == 4 && !S_Singleton.GetBgUpgrade(2))
         {
             // 투투 업그레이드가 되야 구매가능
             GO_CharmPrice.SetActive(false);
         }
-        else if (v_iUmbrella == 5)
+        else if (v_iCharm == iUpgradeMax)
         {
             GO_CharmPrice.SetActive(false);
         }
@@ -553,49 +553,49 @@ public class StoreController : MonoBehaviour
     //-----------------------------------------------------------
     private void ShowShoes()
     {
-        int v_iCoat = S_Singleton.GetShoes();
+        int v_iShoes = S_Singleton.GetShoes();
 
-        if (v_iCoat == 2)
+        if (v_iShoes == 2)
         {
             Img_Shoes.sprite = Spr_ImagesUI[100];
         }
-        else if (v_iCoat == 3)
+        else if (v_iShoes == 3)
         {
             Img_Shoes.sprite = Spr_ImagesUI[101];
         }
-        else if (v_iCoat == 4)
+        else if (v_iShoes == 4)
         {
             Img_Shoes.sprite = Spr_ImagesUI[102];
         }
-        else if (v_iCoat == 5)
+        else if (v_iShoes == 5)
         {
             Img_Shoes.sprite = Spr_ImagesUI[103];
         }
 
-        Txt_ShoesGrade.text = v_iCoat.ToString();
-        if (v_iCoat != iUpgradeMax)
+        Txt_ShoesGrade.text = v_iShoes.ToString();
+        if (v_iShoes != iUpgradeMax)
         {
-            Txt_Shoes.text = string.Format("{0:#,###}", iUpgradePrice[v_iCoat - 1]);
+            Txt_Shoes.text = string.Format("{0:#,###}", iUpgradePrice[v_iShoes - 1]);
         }
 
         GO_ShoesPrice.SetActive(true);
-        if (v_iCoat == 1 && iLevel < 5)
+        if (v_iShoes == 1 && iLevel < 5)
         {
             GO_ShoesPrice.SetActive(false);
         }
-        else if (v_iCoat == 2 && iLevel < 9)
+        else if (v_iShoes == 2 && iLevel < 9)
         {
             GO_ShoesPrice.SetActive(false);
         }
-        else if (v_iCoat == 3 && iLevel < 13)
+        else if (v_iShoes == 3 && iLevel < 13)
         {
             GO_ShoesPrice.SetActive(false);
         }
-        else if (v_iCoat == 4 && iLevel < 17)
+        else if (v_iShoes == 4 && iLevel < 17)
         {
             GO_ShoesPrice.SetActive(false);
         }
-        else if (v_iCoat == 5)
+        else if (v_iShoes == iUpgradeMax)
         {
             GO_ShoesPrice.SetActive(false);
         }
@@ -901,7 +901,7 @@ public class StoreController : MonoBehaviour
         int v_iCharm = S_Singleton.GetCharm();
 
         // 부적 Max
-        if (v_iCharm == 5)
+        if (v_iCharm == iUpgradeMax)
         {
             IC_Controller.FailBuyItem(2);
             return;
@@ -1014,12 +1014,12 @@ public class StoreController : MonoBehaviour
                 iPrice = iMedkit;
                 break;
             case 4:
-                int v_iCount = S_Singleton.GetCharm();
-                iPrice = iUpgradePrice[v_iCount - 1];
+                int v_iCharm = S_Singleton.GetCharm();
+                iPrice = iUpgradePrice[v_iCharm - 1];
                 break;
             case 5:
-                int v_iCount1 = S_Singleton.GetShoes();
-                iPrice = iUpgradePrice[v_iCount1 - 1];
+                int v_iShoes = S_Singleton.GetShoes();
+                iPrice = iUpgradePrice[v_iShoes - 1];
                 break;
         }
 
