@@ -133,7 +133,7 @@ public class BuildController : MonoBehaviour {
 
     void Update()
     {
-        if ( (bool)!S_Singleton.GetShowInfoPopup() && (bool)!S_Singleton.GetShowBuyPopup() ) {
+        if ( !S_Singleton.GetShowInfoPopup() && !S_Singleton.GetShowBuyPopup() ) {
             if ( (bool)S_Singleton.GetShowBuildPopup() ) {
                 if ( Input.GetKeyDown(KeyCode.Escape) )
                 {
@@ -235,7 +235,7 @@ public class BuildController : MonoBehaviour {
             GO_PropertyLock[i].SetActive( true );
         }
 
-        if ( (int)S_Singleton.CalcChapter() > 30 ) {
+        if ( S_Singleton.CalcChapter() > 30 ) {
             if ( iLevel < 8 )
             {
                 iBuilding = 2;
@@ -273,7 +273,7 @@ public class BuildController : MonoBehaviour {
             {
                 Btn_Property[i].enabled = true;
                 GO_PropertyLock[i].SetActive( false );
-                if ( (bool)S_Singleton.GetProperty(i) ) {
+                if ( S_Singleton.GetProperty(i) ) {
                     GO_PropertyOff[i].SetActive( false );
                 }
             }
@@ -287,7 +287,7 @@ public class BuildController : MonoBehaviour {
         int i;
 
         int iMax = 0;
-        int iValue = 0;
+        int iBgPrice = 0;
 
         iPrice[0] = 30000;
         iPrice[1] = 150000;
@@ -339,8 +339,8 @@ public class BuildController : MonoBehaviour {
             if ( iGrade < 3 )
             {
                 GO_Upgrade[i].SetActive(true);
-                iValue = iPrice[i] * iGrade;
-                Txt_Price[i].text = string.Format("{0:#,###}", iValue);
+                iBgPrice = iPrice[i] * iGrade;
+                Txt_Price[i].text = string.Format("{0:#,###}", iBgPrice);
             }
             else
             {
@@ -352,7 +352,7 @@ public class BuildController : MonoBehaviour {
         {
             for ( i=0; i<3; i++ )
             {
-                if ( (bool)S_Singleton.GetBgUpgrade(i) )
+                if ( S_Singleton.GetBgUpgrade(i) )
                 {
                     GO_BackgroundOff[i+5].SetActive(false);
                     GO_BackgroundLock[i+5].SetActive(false);
@@ -363,8 +363,8 @@ public class BuildController : MonoBehaviour {
                     if ( iGrade < 3 )
                     {
                         GO_Upgrade[i+5].SetActive(true);
-                        iValue = iPrice[i+5] * iGrade;
-                        Txt_Price[i+5].text = string.Format("{0:#,###}", iValue);
+                        iBgPrice = iPrice[i+5] * iGrade;
+                        Txt_Price[i+5].text = string.Format("{0:#,###}", iBgPrice);
                     }
                     else
                     {

@@ -289,9 +289,9 @@ public class GameController : MonoBehaviour {
         iCurrentGoldIndex = new int[iMaxChar];
         bAttacking = new bool[iMaxChar];
         bWalkCheck = new bool[4, 3];
-        for (int i01 = 0; i01 < 4; i01++){
-            for (int i02 = 0; i02 < 3; i02++){
-                bWalkCheck[i01, i02] = false;
+        for (int i = 0; i < 4; i++){
+            for (int j = 0; j < 3; j++){
+                bWalkCheck[i, j] = false;
             }
         }
         V_WarningPosition = new Vector3(-1000f, (350 + iDisplayY));
@@ -357,7 +357,7 @@ public class GameController : MonoBehaviour {
         iEnemyItem = new int[5];
         for (int i = 0; i < 5; i++){
             GO_EnemyItemIcon[i].SetActive(false);
-            iEnemyItem[i] = S_Singleton.GetEnemyItem((ObscuredInt)i);
+            iEnemyItem[i] = S_Singleton.GetEnemyItem(i);
             if (iEnemyItem[i] > 0){
                 GO_EnemyItemIcon[i].SetActive(true);
             }
@@ -1456,7 +1456,7 @@ public class GameController : MonoBehaviour {
     //return random adult daily monster
     private int RandomAdult(int iRandom){
         GameObject temp = (GameObject) AL_Adult[iRandom];
-        string sName = temp.name.ToString();
+        string sName = temp.name;
 
         if (sName == "Haha") {
             return 0;
@@ -1513,7 +1513,7 @@ public class GameController : MonoBehaviour {
             GameObject Temp;
             for (int i = 0; i < AL_Adult.Count; i++){
                 Temp = (GameObject) AL_Adult[i];
-                if(sName.Equals(Temp.name.ToString())){
+                if(sName.Equals(Temp.name)){
                     AL_Adult.RemoveAt(i);
                 }
             }
@@ -1556,7 +1556,7 @@ public class GameController : MonoBehaviour {
             GameObject Temp;
             for (int i = 0; i < AL_Position.Count; i++){
                 Temp = (GameObject) AL_Position[i];
-                if(sName.Equals(Temp.name.ToString())){
+                if(sName.Equals(Temp.name)){
                     AL_Position.RemoveAt(i);
                     iCharacterCount--;
                 }
@@ -1775,7 +1775,7 @@ public class GameController : MonoBehaviour {
                 V_GoldPosition = GO_Temp.transform.localPosition;
                 V_GoldPosition.y = V_GoldPosition.y + 20f;
 
-                switch (GO_Temp.name.ToString()) {
+                switch (GO_Temp.name) {
                     case "Haha":
                         ShowGold(GO_Gold1[iCurrentGoldIndex[0]], 0);
                         break;
@@ -1930,7 +1930,7 @@ public class GameController : MonoBehaviour {
         int iNextExp = 0;
         int iAddExp = 0;
         float fExpBar = 0f;
-        int iPContext = 0;
+        int iTaste = 0;
 
         if (iParam != 0){
             if (iMomo == iBeforeMomoExp){
@@ -1952,30 +1952,30 @@ public class GameController : MonoBehaviour {
                 if (C_Momo[iMomo].GetFoodLike() == 0 && iUsedItem < 3){
                     iAddExp = (int)(iAddExp * 1.5f);
                     C_Momo[iMomo].Feed(0, iUsedItem);
-                    iPContext = 1;
+                    iTaste = 1;
                 } else if (C_Momo[iMomo].GetFoodLike() == 1 && iUsedItem >= 3 && iUsedItem < 6){
                     iAddExp = (int)(iAddExp * 1.5f);
                     C_Momo[iMomo].Feed(0, iUsedItem);
-                    iPContext = 1;
+                    iTaste = 1;
                 } else if (C_Momo[iMomo].GetFoodLike() == 2 && iUsedItem >= 6 && iUsedItem < 9){
                     iAddExp = (int)(iAddExp * 1.5f);
                     C_Momo[iMomo].Feed(0, iUsedItem);
-                    iPContext = 1;
+                    iTaste = 1;
                 } else if (C_Momo[iMomo].GetFoodDislike() == 0 && iUsedItem < 3){
                     iAddExp = (int)(iAddExp * 0.5f);
                     C_Momo[iMomo].Feed(1, iUsedItem);
-                    iPContext = 2;
+                    iTaste = 2;
                 } else if (C_Momo[iMomo].GetFoodDislike() == 1 && iUsedItem >= 3 && iUsedItem < 6){
                     iAddExp = (int)(iAddExp * 0.5f);
                     C_Momo[iMomo].Feed(1, iUsedItem);
-                    iPContext = 2;
+                    iTaste = 2;
                 } else if (C_Momo[iMomo].GetFoodDislike() == 2 && iUsedItem >= 6 && iUsedItem < 9){
                     iAddExp = (int)(iAddExp * 0.5f);
                     C_Momo[iMomo].Feed(1, iUsedItem);
-                    iPContext = 2;
+                    iTaste = 2;
                 } else {
                     C_Momo[iMomo].Feed(2, iUsedItem);
-                    iPContext = 0;
+                    iTaste = 0;
                 }
             }
 
@@ -1987,11 +1987,11 @@ public class GameController : MonoBehaviour {
             S_Singleton.SaveExp(iExp);
 
             Txt_Momo_Exp[iMomo].text = "XP +" + string.Format("{0:#,###}", iAddExp);
-            if (iPContext == 0) {
+            if (iTaste == 0) {
                 Txt_Momo_Exp[iMomo].color = Color.white;
-            } else if (iPContext == 1) {
+            } else if (iTaste == 1) {
                 Txt_Momo_Exp[iMomo].color = Color.yellow;
-            } else if (iPContext == 2) {
+            } else if (iTaste == 2) {
                 Txt_Momo_Exp[iMomo].color = Color.cyan;
             }
 
@@ -2596,17 +2596,17 @@ public class GameController : MonoBehaviour {
                 SC_Sounds.PlayDown();
                 break;
             case 8:
-                bool bValue = false;
+                bool bSongBackground = false;
                 if (C_Momo[0].GetHungry() >= 30 && !C_Momo[0].GetDisease() && C_Momo[0].GetAdult()){
                     SC_Sounds.PlaySong();
                 }
 
                 for (int i = 1; i < iMaxChar; i++){
                     if (C_Momo[i].GetHungry() >= 30 && !C_Momo[i].GetDisease() && C_Momo[i].GetAdult()){
-                        bValue = true;
+                        bSongBackground = true;
                     }
                 }
-                if (bValue){
+                if (bSongBackground){
                     SC_Sounds.PlaySongBackground();
                 }
                 break;
@@ -2941,10 +2941,10 @@ public class GameController : MonoBehaviour {
     //insert captured daily monster
     private void MomoCaptured(){
         int iRandom = Random.Range(0, AL_Adult.Count);
-        int iValue = RandomAdult(iRandom);
+        int iCaptured = RandomAdult(iRandom);
         AL_Adult.RemoveAt(iRandom);
-        AL_Captured.Add(iValue);
-        GO_StunEffect[iValue].SetActive(true);
+        AL_Captured.Add(iCaptured);
+        GO_StunEffect[iCaptured].SetActive(true);
     }
 
     //capturing momo method
@@ -3024,8 +3024,8 @@ public class GameController : MonoBehaviour {
         }
 
         CalcBattleExp();
-        int iValue = Random.Range(0, 101);
-        if (iValue < iEnemyItemRate){
+        int iRandom = Random.Range(0, 101);
+        if (iRandom < iEnemyItemRate){
             ShowEnemyItem();
         }
         PostEnemy();
@@ -3038,8 +3038,8 @@ public class GameController : MonoBehaviour {
         }
 
         CalcBattleExp();
-        int iValue = Random.Range(0, 101);
-        if (iValue < iEnemyItemRate){
+        int iRandom = Random.Range(0, 101);
+        if (iRandom < iEnemyItemRate){
             ShowEnemyItem();
         }
         PostEnemy();
@@ -3169,8 +3169,8 @@ public class GameController : MonoBehaviour {
     //win qenemy
     public void WinQEnemy(){
         CalcBattleExp();
-        int iValue = Random.Range(0, 101);
-        if (iValue < iEnemyItemRate){
+        int iRandom = Random.Range(0, 101);
+        if (iRandom < iEnemyItemRate){
             ShowEnemyItem();
         }
         PostQEnemy();
@@ -3179,8 +3179,8 @@ public class GameController : MonoBehaviour {
     //win qbosss
     public void WinQBoss(){
         CalcBattleExp();
-        int iValue = Random.Range(0, 101);
-        if (iValue < iEnemyItemRate){
+        int iRandom = Random.Range(0, 101);
+        if (iRandom < iEnemyItemRate){
             ShowEnemyItem();
         }
         PostQAEnemy();

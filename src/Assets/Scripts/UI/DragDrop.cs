@@ -87,14 +87,14 @@ public class DragDrop : MonoBehaviour {
 					R_Hit[0].collider.name == "Image_Nana" || R_Hit[0].collider.name == "Image_Bibi" || R_Hit[0].collider.name == "Image_Baba" || R_Hit[0].collider.name == "Image_Kiki") {
 
 					if (sDragOnName.Equals(string.Empty)) {
-						sDragOnName = R_Hit[0].collider.name.ToString();
-						GC_Controller.DragOn(gameObject.name.ToString(), sDragOnName);
+						sDragOnName = R_Hit[0].collider.name;
+						GC_Controller.DragOn(gameObject.name, sDragOnName);
 
 					} else {
-						if (!sDragOnName.Equals(R_Hit[0].collider.name.ToString())) {
+						if (!sDragOnName.Equals(R_Hit[0].collider.name)) {
 							GC_Controller.DragOff(sDragOnName);
-							sDragOnName = R_Hit[0].collider.name.ToString();
-							GC_Controller.DragOn(gameObject.name.ToString(), sDragOnName);
+							sDragOnName = R_Hit[0].collider.name;
+							GC_Controller.DragOn(gameObject.name, sDragOnName);
 						}
 					}
 				} else {

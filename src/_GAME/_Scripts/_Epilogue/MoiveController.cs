@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class MoiveController : MonoBehaviour
 {
@@ -128,7 +127,7 @@ public class MoiveController : MonoBehaviour
         GO_Title.SetActive(false);
         bLoadEnd = true;
 
-        if ((bool)!S_Singleton.IsPlayMusic()) { S_Singleton.PlayMusic(); }
+        if (!S_Singleton.IsPlayMusic()) { S_Singleton.PlayMusic(); }
     }
 
     void CallbackShowMovie()
@@ -168,7 +167,7 @@ public class MoiveController : MonoBehaviour
             }
             else
             {
-                if (iChapter == 0) { S_Singleton.SaveStoryList((ObscuredInt)((int)S_Singleton.GetStoryList() + 1)); S_Singleton.SaveChapter(11); SceneManager.LoadScene("01.Ch1_1"); } // 튜토리얼 1-1 이동
+                if (iChapter == 0) { S_Singleton.SaveStoryList((int)S_Singleton.GetStoryList() + 1); S_Singleton.SaveChapter(11); SceneManager.LoadScene("01.Ch1_1"); } // 튜토리얼 1-1 이동
                 if (iChapter == 100) { SceneManager.LoadScene("03.Loading"); } // 엔딩 씬 이동
             }
         }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class TravelController : MonoBehaviour
 {
@@ -180,7 +179,7 @@ public class TravelController : MonoBehaviour
                 S_Singleton.SetShowTravelPopup(false);
                 Time.timeScale = 1f;
                 SC_Sounds.ResumeLoopSound();
-                S_Singleton.SaveStoryList((ObscuredInt)((int)S_Singleton.GetStoryList() + 1));
+                S_Singleton.SaveStoryList((int)S_Singleton.GetStoryList() + 1);
                 GC_Controller.NextChapter();
             } else {
                 bTravel = true; OnClickClose();
@@ -199,7 +198,7 @@ public class TravelController : MonoBehaviour
                 S_Singleton.SetShowTravelPopup(false);
                 Time.timeScale = 1f;
                 SC_Sounds.ResumeLoopSound();
-                S_Singleton.SaveStoryList((ObscuredInt)((int)S_Singleton.GetStoryList() + 1));
+                S_Singleton.SaveStoryList((int)S_Singleton.GetStoryList() + 1);
                 GC_Controller.NextChapter();
             } else {
                 bTravel = true; OnClickClose();
