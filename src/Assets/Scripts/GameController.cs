@@ -343,12 +343,12 @@ public class GameController : MonoBehaviour {
         }
 
         if (iMoney == 0){
-            Txt_Money.text = "0"; /* daily monster money text */
+            Txt_Money.text = "0"; /* money text */
         } else {
             Txt_Money.text = string.Format("{0:#,###}", iMoney);
         }
 
-        CalcExp(0, 0); //daily monster exp text
+        CalcExp(0, 0); //exp text
         InitMomoData();
 
         MyItem = new int[10];
@@ -558,7 +558,7 @@ public class GameController : MonoBehaviour {
         GO_BuildWindow.transform.localPosition = V_Pos;
     }
 
-    //daily monster set
+    //momo set
     private void InitMomoData(){
         for (int i = 0; i < iMaxChar; i++){
             if (S_Singleton.GetSlime(i + 1)){
@@ -902,7 +902,7 @@ public class GameController : MonoBehaviour {
                     }
                 }
                 
-                if(iAttackChar > -1){ //it means that player able to attack daily monster
+                if(iAttackChar > -1){ //it means that the momo is able to attack
                     iFirePhase = 1;
                     V_StartPosition = V_Touch;
                     V_ArrowPosition.y -= 30f;
@@ -1023,7 +1023,7 @@ public class GameController : MonoBehaviour {
     }
 
     private bool[,] bWalkCheck;
-    //daily monster walk check method
+    //momo walk check method
     public void SetMomoWalk(int iMomo, int iX, int iY){
         bWalkCheck[iX, iY] = false; //last activity available
         int iWalkX = UnityEngine.Random.Range(0, 4);
@@ -1151,7 +1151,7 @@ public class GameController : MonoBehaviour {
 
     }
 
-    //phone image sprite click and activate dragging
+    //item icon click and activate dragging
     public void DragOn(string sItem, string sName){
         if (sItem.Equals("Image_Item1")){
             iDragItem = 0;
@@ -1198,7 +1198,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //phone image sprite drag off method
+    //item icon drag off method
     public void DragOff(string sName){
         if ((int)AL_Item[iCurrentItemScreen * 3 + iDragItem] != 9){
             if (sName.Equals("Image_Haha")){
@@ -1223,7 +1223,7 @@ public class GameController : MonoBehaviour {
         iDragItem = -1;
     }
 
-    //phone image sprite drop method
+    //item icon drop method
     public void DropItem(string sName){
         bool bCheck = false;
         iUsedItem = (int)AL_Item[iCurrentItemScreen * 3 + iDragItem];
@@ -1326,7 +1326,7 @@ public class GameController : MonoBehaviour {
         iDragItem = -1;
     }
 
-    //callback slime again to daily monster when daily monster becomes a slime when hungry
+    //callback slime again to momo when momo becomes a slime when hungry
     public void ShowSlimes(int iParam){
         GO_Momo[iParam].SetActive(true);
         GO_Momo_Image[iParam].SetActive(false);
@@ -1341,7 +1341,7 @@ public class GameController : MonoBehaviour {
         SetMomoCount(iParam, true);
     }
 
-    //this method returns AL_Adult count, it is used to manage number of Adult daily monster
+    //this method returns AL_Adult count, it is used to manage number of Adult momos
     public int GetAdultCount(){
         return AL_Adult.Count;
     }
@@ -1404,7 +1404,7 @@ public class GameController : MonoBehaviour {
         GO_BuildingMoney.SetActive(false);
     }
 
-    //rstore appears when a daily monster has disappeared
+    //rstore appears when a momo has disappeared
     private IEnumerator Rstore(){
         V_RStorePosition.x = 180f;
         V_RStorePosition.y = 900f;
@@ -1453,7 +1453,7 @@ public class GameController : MonoBehaviour {
         StartCoroutine("Enemy");
     }
 
-    //return random adult daily monster
+    //return random adult momo
     private int RandomAdult(int iRandom){
         GameObject temp = (GameObject) AL_Adult[iRandom];
         string sName = temp.name;
@@ -1479,7 +1479,7 @@ public class GameController : MonoBehaviour {
         return -1;
     }
 
-    //set adult daily monster
+    //set adult momo
     public void SetAdult(int iParam, bool bAdd){
         string sName = string.Empty;
         if (bAdd){
@@ -1528,7 +1528,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //this method activate daily monster when daily monster disappeired
+    //this method activate momo when momo disappeared
     public void SetMomoCount(int iParam, bool bAdd){
         string sName = string.Empty;
         if (bAdd){
@@ -1564,7 +1564,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //this method returns iCharacterCount which is number of daily character
+    //this method returns iCharacterCount which is number of momos
     public int GetMomoCount(){
         return iCharacterCount;
     }
@@ -2135,7 +2135,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //this method set daily monster exp
+    //this method set momo exp
     public void CallbackExp(int iMomo){
         StartCoroutine("DisappearExp", iMomo);
     }
@@ -2248,7 +2248,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //return method of daily monster after getting adult
+    //return method of momo after getting adult
     public void MomoReturn(int iParam){
         GO_Momo_Image[iParam].SetActive(false);
         GO_Momo_Shadow[iParam].SetActive(false);
@@ -2406,7 +2406,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //check daily monster method
+    //check momo method
     private bool bCheckQuest(Character CMomo){
         if (CMomo.GetHungry() >= 30 && !CMomo.GetDisease() && CMomo.GetAdult()){
             return true;
@@ -2414,7 +2414,7 @@ public class GameController : MonoBehaviour {
         return false;
     }
 
-    //check daily monster
+    //check momo
     private bool bCheckVC(Character CMomo){
         if (CMomo.GetHungry() >= 30){
             if (CMomo.GetAnimaion() == 0 || CMomo.GetAnimaion() == 1){
@@ -2938,7 +2938,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //insert captured daily monster
+    //insert captured momo
     private void MomoCaptured(){
         int iRandom = Random.Range(0, AL_Adult.Count);
         int iCaptured = RandomAdult(iRandom);
@@ -2952,7 +2952,7 @@ public class GameController : MonoBehaviour {
         StartCoroutine("CapturingMomo");
     }
 
-    //capturing daily monster, Animation start
+    //capturing momo, Animation start
     private IEnumerator CapturingMomo(){
         int iCaptured = (int)AL_Captured[iCapturedIndex];
         iCapturedIndex++;
@@ -2971,7 +2971,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //capturing daily monster, callback Animation end
+    //capturing momo, callback Animation end
     public void CallbackTeleport(int iParam){
         GO_Teleffect[iParam].SetActive(false);
         SC_Sounds.PlayTeleport();
@@ -3131,7 +3131,7 @@ public class GameController : MonoBehaviour {
         C_Momo[iTargetMomo].MomoDamaged();
     }
 
-    //daily monsters attacked by qenemy
+    //momos attacked by qenemy
     public void QEnemyAllAttack(){
         for(int i = 0;i < iMaxChar;i++){
             if (GO_Momo[i].activeSelf && C_Momo[i].GetAdult()){
@@ -3140,7 +3140,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    //click q enemy image to hit daily mosters
+    //click q enemy image to hit it
     public void OnClickAttack(){
         SC_Sounds.PlayCharm();
         StartCoroutine("DamagedQEnemyColor");
