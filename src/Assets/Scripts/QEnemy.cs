@@ -96,7 +96,7 @@ public class QEnemy : MonoBehaviour
 		{
 			this.V_EnemyPosition = this.GO_QuestEnemy[this.iEnemyType].transform.localPosition;
 			this.V_EnemyPosition.y = 800f;
-			this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, 1f, false).SetEase(Ease.InBack).OnComplete(new TweenCallback(this.HideEnemy))
+			this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, 1f, false).SetEase(Ease.InBack).OnComplete(this.HideEnemy)
 				.SetAutoKill(true);
 		}
 	}
@@ -204,7 +204,6 @@ public class QEnemy : MonoBehaviour
 		{
 			this.AnimationAttack();
 		}
-		yield break;
 	}
 
 	private IEnumerator QEnemy02()
@@ -215,9 +214,8 @@ public class QEnemy : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 		this.AnimationMoving();
-		this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, 2f, false).SetEase(Ease.OutElastic).OnComplete(new TweenCallback(this.CallbackQEnemy02))
+		this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, 2f, false).SetEase(Ease.OutElastic).OnComplete(this.CallbackQEnemy02)
 			.SetAutoKill(true);
-		yield break;
 	}
 
 	private void CallbackQEnemy02()
@@ -232,7 +230,6 @@ public class QEnemy : MonoBehaviour
 		{
 			this.AnimationAttack();
 		}
-		yield break;
 	}
 
 	private IEnumerator QEnemy03()
@@ -278,9 +275,8 @@ public class QEnemy : MonoBehaviour
 		this.GO_QuestEnemy[this.iEnemyType].transform.localScale = this.V_GhostRotation;
 		this.V_EnemyPosition.x = 0f;
 		this.V_EnemyPosition.y = 200f;
-		this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, iMoveTime, false).SetEase(Ease.InOutBack).OnComplete(new TweenCallback(this.CallbackAllAttack))
+		this.GO_QuestEnemy[this.iEnemyType].transform.DOLocalMove(this.V_EnemyPosition, iMoveTime, false).SetEase(Ease.InOutBack).OnComplete(this.CallbackAllAttack)
 			.SetAutoKill(true);
-		yield break;
 	}
 
 	private void CallbackAllAttack()
@@ -308,11 +304,10 @@ public class QEnemy : MonoBehaviour
 			yield return new WaitForSeconds(2f);
 			if (this.iHP > 0)
 			{
-				this.GO_QuestEnemy[this.iEnemyType].GetComponent<Image>().DOFade(0f, 2f).SetEase(Ease.Linear).OnComplete(new TweenCallback(this.CallbackGhostEscape))
+				this.GO_QuestEnemy[this.iEnemyType].GetComponent<Image>().DOFade(0f, 2f).SetEase(Ease.Linear).OnComplete(this.CallbackGhostEscape)
 					.SetAutoKill(true);
 			}
 		}
-		yield break;
 	}
 
 	private void CallbackGhostEscape()

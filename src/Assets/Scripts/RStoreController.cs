@@ -174,7 +174,7 @@ public class RStoreController : MonoBehaviour
 			this.GO_Window.transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack).SetUpdate(true);
 			this.GO_Window.GetComponent<Image>().DOFade(0f, 0.4f)
 				.SetEase(Ease.Linear)
-				.OnComplete(new TweenCallback(this.CallbackShowOff))
+				.OnComplete(this.CallbackShowOff)
 				.SetUpdate(true);
 		}
 	}
@@ -383,7 +383,7 @@ public class RStoreController : MonoBehaviour
 		this.GO_Window.transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack).SetUpdate(true);
 		this.GO_Window.GetComponent<Image>().DOFade(0f, 0.4f)
 			.SetEase(Ease.Linear)
-			.OnComplete(new TweenCallback(this.CallbackShowOff))
+			.OnComplete(this.CallbackShowOff)
 			.SetUpdate(true);
 	}
 
